@@ -1,0 +1,7 @@
+/// <summary>
+/// One setup call that implementers provide.
+/// </summary>
+public interface ILumosSetup
+{
+	void Setup();
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+
+public class NRGDestroy : MonoBehaviour {
+    MKNode mkcomp;
+
+
+    void Awake() {
+        mkcomp = GetComponent<MKNode>();
+    }
+
+    /// <summary>
+    /// Removes this object as soon as its node returns to Normal.
+    /// </summary>
+    void Update() {
+        if(mkcomp.state ==MKNode.State.Normal) {
+            Destroy(gameObject);
+        }
+    }
+
+}
