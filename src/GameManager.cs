@@ -374,7 +374,7 @@ public class GameManager : MonoBehaviour
     {
         foreach (SoundControl audio in soundControllers)
         {
-            if (audio.type == SoundControl.SoundType.Effects)
+            if (audio.type == SoundControl.SoundType.Effect)
             {
                 if (type == AudioUpdate.All || type == AudioUpdate.Effects)
                 {

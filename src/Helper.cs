@@ -22,7 +22,7 @@ public struct Helper {
 		return ~Layermask(layerName);
 	}
 
-	public static int Layermask(string[] layerNames) {
+	public static int Layermask(params string[] layerNames) {
 		int[] layers = new int[layerNames.Length];
 
 		for(int i = 0; i < layers.Length; i++) {
@@ -31,7 +31,7 @@ public struct Helper {
 
 		return Layermask(layers);
 	}
-	public static int LayermaskInverse(string[] layerNames) {
+	public static int LayermaskInverse(params string[] layerNames) {
 		return ~Layermask(layerNames);
 	}
 	

@@ -2,6 +2,30 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Base of a script that a scene holds once. Its subclasses' static methods read instance: the
+/// live component, set in Awake, else found in the scene.
+/// </summary>
+public abstract class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T>
+{
+    private static T m_instance;
+
+    protected static T instance
+    {
+        get
+        {
+            if (m_instance == null)
+                m_instance = (T)FindObjectOfType(typeof(T));
+            return m_instance;
+        }
+    }
+
+    void Awake()
+    {
+        m_instance = (T)this;
+    }
+}
+
 [AddComponentMenu("Scripts-Player/Prefab Manager")]
 public sealed class PrefabManager : MonoSingleton<PrefabManager> {
 

@@ -16,19 +16,19 @@ public class NRGCellPEColour : MonoBehaviour {
 	void Update () {
 		// None turns emission off, but the start colour keeps its last value until another colour
 		// is set.
-		if (node.Colour == (int)NodeColours.None){
+		if (node.Colour == (int)MKNode.State.None){
 			pe.enableEmission = false;
 		}else{pe.enableEmission = true;}
 		
-		if (node.Colour == (int)NodeColours.Blue){
+		if (node.Colour == (int)MKNode.State.Shockwave){
 			pe.startColor = Color.cyan;
 		}
 		
-		if (node.Colour == (int)NodeColours.Pink){
+		if (node.Colour == (int)MKNode.State.Sticky){
 			pe.startColor = Color.magenta;
 		}
 		
-		if (node.Colour == (int)NodeColours.Yellow){
+		if (node.Colour == (int)MKNode.State.Smog){
 			pe.startColor = Color.yellow;
 		}
 	}

@@ -13,7 +13,7 @@ public class NRGDestroy : MonoBehaviour {
     /// Removes this object as soon as its node returns to Normal.
     /// </summary>
     void Update() {
-        if(mkcomp.state ==MKNode.State.Normal) {
+        if(mkcomp.state ==MKNode.State.None) {
             Destroy(gameObject);
         }
     }

@@ -123,7 +123,7 @@ public class ShootControl : MonoBehaviour
 		if(GameManager.GetKeyDown("Shoot"))
 		{
 			// Shooting needs a loaded colour; with Default nothing is fired and no sound plays.
-			if(colourWeapon.Colour > (int)MKNode.colour.Default)
+			if(colourWeapon.Colour > (int)MKNode.State.None)
 			{
 				RaycastHit hit = GetRayHit(_sRange, Helper.LayermaskInverse("Player", "BarrierMK", "BarrierPlayer","Ignore Raycast", "Trigger"));
 				
@@ -136,25 +136,25 @@ public class ShootControl : MonoBehaviour
 //	---------------  Steal Power
 						if(!m.unlimitedSource)
 						{
-							if(m.Colour > (int)MKNode.colour.Default){
+							if(m.Colour > (int)MKNode.State.None){
 								CreateProjectile(hit.point + hit.normal/2f, hit.normal, m.Colour);
 							}
 							m.Colour = colourWeapon.Colour;
 							lineEmitter.RenderLine( colourWeapon.transform.position, hit.point - colourWeapon.transform.position, Time.time,
 							                       colourWeapon.myColor);
-							colourWeapon.Colour = (int)MKNode.colour.Default;
+							colourWeapon.Colour = (int)MKNode.State.None;
 
 							if(m.state != MKNode.State.Sticky)
 								m.BreakJoint();
 						}
-						else if(colourWeapon.Colour == m.Colour || m.Colour == (int)MKNode.colour.Default)
+						else if(colourWeapon.Colour == m.Colour || m.Colour == (int)MKNode.State.None)
 						{
 							m.unlimitedLimiter++;
 							lineEmitter.RenderLine( colourWeapon.transform.position, hit.point - colourWeapon.transform.position, Time.time, 
 							                       colourWeapon.myColor);
-							if(m.Colour == (int)MKNode.colour.Default)
+							if(m.Colour == (int)MKNode.State.None)
 								m.Colour = colourWeapon.Colour;
-							colourWeapon.Colour = (int)MKNode.colour.Default;
+							colourWeapon.Colour = (int)MKNode.State.None;
 						}
 					}
 					else
@@ -164,7 +164,7 @@ public class ShootControl : MonoBehaviour
 						CreateProjectile(hit.point + hit.normal * 0.5f, hit.normal, colourWeapon.Colour);
 						lineEmitter.RenderLine( colourWeapon.transform.position, hit.point+ hit.normal*0.5f - colourWeapon.transform.position,
 						                       Time.time, colourWeapon.myColor);
-						colourWeapon.Colour = (int)MKNode.colour.Default;
+						colourWeapon.Colour = (int)MKNode.State.None;
 					}
 					
 					hand.PlayAnimaiton(HandAnimator.Clips.Shoot);
@@ -189,7 +189,7 @@ public class ShootControl : MonoBehaviour
 			if(hit.transform != null)
 			{
 				MKNode m = hit.transform.GetComponent<MKNode>();
-				if(m != null && m.Colour > (int)MKNode.colour.Default)
+				if(m != null && m.Colour > (int)MKNode.State.None)
 				{
 					if(m.state == MKNode.State.Sticky)
 						m.BreakJoint();
@@ -206,14 +206,14 @@ public class ShootControl : MonoBehaviour
 							CreateProjectile(l.point + l.normal/2f, l.normal, m.Colour);
 
 							if(!m.unlimitedSource)
-								m.Colour = (int)MKNode.colour.Default;
+								m.Colour = (int)MKNode.State.None;
 							else
 							{
 
 								m.unlimitedLimiter--;
 								
 								if(m.unlimitedLimiter <= 0)
-									m.Colour = (int)MKNode.colour.Default;
+									m.Colour = (int)MKNode.State.None;
 							}
 						}
 						
@@ -222,7 +222,7 @@ public class ShootControl : MonoBehaviour
 					{
 						// The weapon holds one colour, so a colour already loaded is ejected
 						// forward before the new one replaces it.
-						if(colourWeapon.Colour > (int)MKNode.colour.Default) 
+						if(colourWeapon.Colour > (int)MKNode.State.None) 
 						{
 							CreateProjectile(colourWeapon.transform.position, transform.forward, colourWeapon.Colour);
 						}
@@ -233,7 +233,7 @@ public class ShootControl : MonoBehaviour
 						}
 						else if(!m.unlimitedSource)
 						{
-							m.Colour = (int)MKNode.colour.Default;
+							m.Colour = (int)MKNode.State.None;
 						}
 						else
 						{
@@ -242,7 +242,7 @@ public class ShootControl : MonoBehaviour
 							m.unlimitedLimiter--;
 							
 							if(m.unlimitedLimiter <= 0)
-								m.Colour = (int)MKNode.colour.Default;
+								m.Colour = (int)MKNode.State.None;
 						}
 					}
 
@@ -498,7 +498,7 @@ public class ShootControl : MonoBehaviour
 			// projectile.
 			if(colourWeapon.Colour > 0){
 				CreateProjectile(colourWeapon.transform.position, direction, colourWeapon.Colour);
-				colourWeapon.Colour = (int)MKNode.colour.Default;
+				colourWeapon.Colour = (int)MKNode.State.None;
 				
 			}
 	}

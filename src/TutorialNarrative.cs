@@ -186,7 +186,7 @@ public class TutorialNarrative : MonoBehaviour
 	/// </summary>
 	void Start ()
     {
-        player = ReferenceManager.GetRefs("Player")[0];
+        player = (GameObject)ReferenceManager.GetRefs("Player")[0];
 
         wakeUpLerp = 1.5f;
         startingCamTimer = -1;
@@ -886,9 +886,9 @@ public class TutorialNarrative : MonoBehaviour
             tutAssets[9].SetActive(true);
         if(tutAssets[9].activeInHierarchy)
         {
-            // Draining the leaking node to magenta hides it, which moves the player on to the
+            // Draining the leaking node empties it and hides it, which moves the player on to the
             // refill part.
-            if (tutAssets[9].GetComponent<MKNode>().state == MKNode.State.Magenta)
+            if (tutAssets[9].GetComponent<MKNode>().state == MKNode.State.None)
             {
                 tutAssets[9].SetActive(false);
             }

@@ -1,0 +1,43 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>J30: the registry and the helper calls that the jobs rest on.</summary>
+public class UtilityTests : Scene
+{
+	[Fact]
+	public void ReferenceManagerKeepsNamedObjects()
+	{
+		GameObject a = new GameObject("a"), b = new GameObject("b");
+		ReferenceManager.AddRef("Player", a);
+		ReferenceManager.AddRef("Player", b);
+		Assert.Equal(new Object[] { a, b }, ReferenceManager.GetRefs("Player"));
+		Assert.Null(ReferenceManager.GetRef<GameObject>("Player"));
+
+		ReferenceManager.SetRef("Player", new Object[] { b });
+		Assert.Same(b, ReferenceManager.GetRef<GameObject>("Player"));
+		Assert.Null(ReferenceManager.GetRef<Transform>("Player"));
+		Assert.Null(ReferenceManager.GetRefs("Nobody"));
+
+		Object.Destroy(b);
+		Host.Frame();
+		ReferenceManager.CleanRef("Player");
+		Assert.Empty(ReferenceManager.GetRefs("Player"));
+	}
+
+	[Fact]
+	public void LayermasksFollowTheLayerTable()
+	{
+		Assert.Equal((1 << 8) | (1 << 9), Helper.Layermask("Player", "MK"));
+		Assert.Equal(~(1 << 16), Helper.LayermaskInverse("HUD"));
+	}
+
+	[Fact]
+	public void MathrSnapsAndLoops()
+	{
+		Assert.Equal(10f, Mathr.LoopAround(370f, 0f, 360f));
+		Assert.Equal(90, Mathr.SnapTo(80f, 4));
+		Assert.Equal(1, Mathr.SnapTo(new Vector2(0, 1), 4));
+		Vector3 snapped = Mathr.SnapTo(new Vector3(1, 0.2f, 0), 45f);
+		Assert.Equal(90f, Vector3.Angle(snapped, Vector3.up), 3);
+	}
+}
