@@ -476,9 +476,9 @@ public class InGameMenu : MonoBehaviour
 		fullScreen = GameManager.IsFullScreen;
 		vSync = GameManager.VSync;
 		mouseSpeed = GameManager.MouseSpeed;
-		// The list is copied into an array, so rebinding edits this menu's copy and not
+		// The keys are copied, Key elements too, so rebinding edits this menu's copy and not
 		// GameManager.Keys until Apply.
-		newKeys = GameManager.Keys.ToArray();
+		newKeys = GameManager.Keys.ConvertAll(k => new Key(k.keyName, k.keyCode)).ToArray();
 		musicVolume = GameManager.MusicVolume;
 		effectVolume = GameManager.EffectVolume;
 		voiceVolume = GameManager.VoiceVolume;
@@ -507,6 +507,8 @@ public class InGameMenu : MonoBehaviour
 		if(Application.isEditor)
 			GameManager.Resolution = new Res(Screen.width, Screen.height);
 
+		foreach (Key key in newKeys)
+			GameManager.SwapKey(key.keyName, key.keyCode);
 		GameManager.MouseSpeed = mouseSpeed;
 		LumosAnalytics.RecordEvent("Player Settings", "Mouse Speed", mouseSpeed);
 		GameManager.MusicVolume = musicVolume;

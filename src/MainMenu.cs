@@ -90,6 +90,9 @@ public class MainMenu : MonoBehaviour
 					// Only the first line of the file counts: any positive integer enables
 					// tracking. An empty file leaves useLumos false.
 					useLumos = int.Parse(data[0]) > 0 ? true : false;
+					// A saved refusal removes the tracking object, as Continue does.
+					if (!useLumos)
+						Destroy(GameObject.Find("Lumos"));
 				}
 			}
 		}
@@ -499,9 +502,8 @@ public class MainMenu : MonoBehaviour
 		enableSubs = GameManager.SubtitlesEnabled;
 		fullScreen = GameManager.IsFullScreen;
 		mouseSpeed = GameManager.MouseSpeed;
-		// Keys are copied into a new array so edits stay local until Apply. The Key elements are
-		// shared with GameManager, so changing keyCode affects GameManager.Keys straight away.
-		newKeys = GameManager.Keys.ToArray();
+		// Keys are copied, Key elements too, so edits stay local until Apply.
+		newKeys = GameManager.Keys.ConvertAll(k => new Key(k.keyName, k.keyCode)).ToArray();
 		musicVolume = GameManager.MusicVolume;
 		effectVolume = GameManager.EffectVolume;
 		voiceVolume = GameManager.VoiceVolume;
@@ -526,6 +528,8 @@ public class MainMenu : MonoBehaviour
 			// In the editor the chosen resolution is replaced by the game view size, as in Start.
 			GameManager.Resolution = new Res(Screen.width, Screen.height);
 		}
+		foreach (Key key in newKeys)
+			GameManager.SwapKey(key.keyName, key.keyCode);
 		GameManager.MouseSpeed = mouseSpeed;
 		LumosAnalytics.RecordEvent("Player Settings", "Mouse Speed", mouseSpeed);
 		GameManager.MusicVolume = musicVolume;

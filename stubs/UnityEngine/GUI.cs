@@ -95,7 +95,7 @@ namespace UnityEngine
 		static int Add(string kind, string text, Rect rect)
 		{
 			int n = record.Count;
-			record.Add(n + " " + kind + " \"" + text + "\" " + rect);
+			record.Add(n + " " + kind + " \"" + (text ?? string.Empty).Replace("\n", "\\n") + "\" " + rect);
 			return n;
 		}
 		static bool Clicked(int n, string text)

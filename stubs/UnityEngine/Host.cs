@@ -90,6 +90,13 @@ namespace UnityEngine
 			Build(Scenes[index].Value);
 		}
 
+		/// <summary>Ends the game, as the player does on quit: every object gets OnDisable and OnDestroy.</summary>
+		public static void Quit()
+		{
+			foreach (GameObject go in objects.ToArray())
+				if (go.transform.parent == null && !go.destroyed) DestroyNow(go);
+		}
+
 		/// <summary>An object that is not in the scene, for Instantiate (a prefab).</summary>
 		public static GameObject Prefab(string name) { return new GameObject(name, true); }
 		/// <summary>Keeps an object across level loads.</summary>

@@ -87,6 +87,7 @@ namespace UnityEngine
 		public float height { get; set; }
 		public float radius { get; set; }
 		public bool isGrounded { get; private set; }
+		const float skinWidth = 0.01f;
 		public CharacterController() { height = 2f; radius = 0.5f; }
 		internal override Vector3 LocalCenter { get { return Vector3.zero; } }
 		internal override Vector3 LocalHalf { get { return new Vector3(radius, height / 2f, radius); } }
@@ -131,6 +132,19 @@ namespace UnityEngine
 					else flags |= CollisionFlags.Sides;
 					if (axis == 1 && d < 0) isGrounded = true;
 					Host.SendToObject(gameObject, "OnControllerColliderHit", new ControllerColliderHit { gameObject = blocker.gameObject, normal = normal });
+				}
+			}
+			// Still touching the ground within the controller's skin counts as grounded, as in Unity.
+			if (!isGrounded)
+			{
+				Vector3 min, max;
+				Box(out min, out max);
+				foreach (Collider c in Physics.All())
+				{
+					if (c.isTrigger || c.transform.IsChildOf(transform)) continue;
+					Vector3 cmin, cmax;
+					c.Box(out cmin, out cmax);
+					if (max.x > cmin.x && min.x < cmax.x && max.z > cmin.z && min.z < cmax.z && cmax.y <= min.y + Physics.skin && cmax.y >= min.y - skinWidth) isGrounded = true;
 				}
 			}
 			return flags;
