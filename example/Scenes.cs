@@ -39,24 +39,6 @@ public static class Scenes
 
 	public static void Level()
 	{
-		GameManagerObject();
-		InGameMenu pause = new GameObject("InGameMenu").AddComponent<InGameMenu>();
-		pause.buttonStyle = Style();
-		pause.layoutStyle = Style();
-		pause.skin = new GUISkin();
-		pause.extraImages = Blank(1);
-
-		GameObject hud = new GameObject("HUD");
-		HUDControl hudControl = hud.AddComponent<HUDControl>();
-		hudControl.textureAtlas = new Texture2D(256, 256);
-		hudControl.objects = new[] {
-			new QuadObj("crosshair", Vector3.zero, new Vector4(0, 0, 64, 64)),
-			new QuadObj("grab", Vector3.zero, new Vector4(64, 0, 128, 64)),
-			new QuadObj("trigger", Vector3.zero, new Vector4(128, 0, 192, 64)) };
-		Subtitle subtitle = hud.AddComponent<Subtitle>();
-		subtitle.style = Style();
-		subtitle.position = new[] { SubtitleSlot(0.5f, 0.95f), SubtitleSlot(0.5f, 0.8f) };
-
 		BoxCollider floor = new GameObject("Floor").AddComponent<BoxCollider>();
 		floor.size = new Vector3(100, 1, 100);
 		floor.transform.position = new Vector3(0, -0.5f, 0);
@@ -90,6 +72,25 @@ public static class Scenes
 		shoot.grabParticles = shoot.drainParticles;
 		shoot.shootParticles = new[] { shoot.drainParticles, shoot.drainParticles, shoot.drainParticles };
 		shoot.persistentGrabParticles = new ParticleSystem[0];
+
+		// The player wakes first, so that it is registered when GameManager hands it the settings.
+		GameManagerObject();
+		InGameMenu pause = new GameObject("InGameMenu").AddComponent<InGameMenu>();
+		pause.buttonStyle = Style();
+		pause.layoutStyle = Style();
+		pause.skin = new GUISkin();
+		pause.extraImages = Blank(1);
+
+		GameObject hud = new GameObject("HUD");
+		HUDControl hudControl = hud.AddComponent<HUDControl>();
+		hudControl.textureAtlas = new Texture2D(256, 256);
+		hudControl.objects = new[] {
+			new QuadObj("crosshair", Vector3.zero, new Vector4(0, 0, 64, 64)),
+			new QuadObj("grab", Vector3.zero, new Vector4(64, 0, 128, 64)),
+			new QuadObj("trigger", Vector3.zero, new Vector4(128, 0, 192, 64)) };
+		Subtitle subtitle = hud.AddComponent<Subtitle>();
+		subtitle.style = Style();
+		subtitle.position = new[] { SubtitleSlot(0.5f, 0.95f), SubtitleSlot(0.5f, 0.8f) };
 	}
 
 	static void GameManagerObject()

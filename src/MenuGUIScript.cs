@@ -203,7 +203,7 @@ public class MenuGUIScript : MonoBehaviour {
 		GUI.Label(new Rect(Screen.width / hor, Screen.height / (ver / increment), 1f, 1f), buttonName, labelStyle);
 
 		//Set the name of the key that'll be changed
-		string name = GameManager.GetKey(buttonName).ToString();
+		string name = GameManager.ReturnKey(buttonName).ToString();
 		//The following make the key name shown more useful
 		if (name == "Mouse0")
 			name = "Left-Click";
