@@ -51,6 +51,7 @@ public static class Scenes
 		PlayerHealth health = player.AddComponent<PlayerHealth>();
 		health.maxHealth = 3;
 		health.ps = player.AddComponent<ParticleSystem>();
+		player.AddComponent<AudioSource>();
 		player.AddComponent<ObjectToSave>();
 		Child("Footstep", player.transform, Vector3.zero).AddComponent<AudioSource>();
 
@@ -58,20 +59,29 @@ public static class Scenes
 		controller.playerCamera = eye.AddComponent<Camera>();
 		Child("Gun", eye.transform, Vector3.zero).AddComponent<Camera>();
 		GameObject hand = Child("Hand", eye.transform, Vector3.zero);
-		hand.AddComponent<Animation>();
+		Animation handClips = hand.AddComponent<Animation>();
+		foreach (string clip in System.Enum.GetNames(typeof(HandAnimator.Clips)))
+			handClips.AddClip(UnityEngine.AnimationClip.Blank(clip, 0.5f), clip);
+		handClips.AddClip(UnityEngine.AnimationClip.Blank("Idle", 2f), "Idle");
 		controller.hand = hand.AddComponent<HandAnimator>();
 		controller.handPivot = hand.transform;
 
 		ShootControl shoot = eye.AddComponent<ShootControl>();
 		shoot.hand = controller.hand;
-		shoot.colourWeapon = Child("Glove", eye.transform, new Vector3(0.3f, -0.2f, 0.5f)).AddComponent<MKNode>();
-		shoot.colourWeapon.gameObject.AddComponent<MeshRenderer>();
+		GameObject glove = Child("Glove", eye.transform, new Vector3(0.3f, -0.2f, 0.5f));
+		glove.AddComponent<MeshRenderer>();
+		glove.AddComponent<ParticleSystem>();
+		shoot.colourWeapon = glove.AddComponent<MKNode>();
 		shoot.colourSplat = Host.Prefab("Splat");
+		shoot.colourSplat.AddComponent<MeshRenderer>();
+		shoot.colourSplat.AddComponent<SphereCollider>().radius = 0.2f;
+		shoot.colourSplat.AddComponent<Rigidbody>();
+		shoot.colourSplat.AddComponent<MKNode>();
 		shoot.lineEmitter = new PerlinPlasmaLine();
 		shoot.drainParticles = shoot.gameObject.AddComponent<ParticleSystem>();
 		shoot.grabParticles = shoot.drainParticles;
 		shoot.shootParticles = new[] { shoot.drainParticles, shoot.drainParticles, shoot.drainParticles };
-		shoot.persistentGrabParticles = new ParticleSystem[0];
+		shoot.persistentGrabParticles = new[] { Child("Grab Particles", eye.transform, Vector3.zero).AddComponent<ParticleSystem>() };
 
 		// The player wakes first, so that it is registered when GameManager hands it the settings.
 		GameManagerObject();

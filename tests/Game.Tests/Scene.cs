@@ -24,6 +24,7 @@ public abstract class Scene : IDisposable
 		ReferenceManager.References.Clear();
 		LumosAnalytics.Recorded.Clear();
 		Logger.Clear();
+		SavedObjects.List.Clear();
 	}
 
 	public void Dispose()
