@@ -52,7 +52,7 @@ public static class Scenes
 		health.maxHealth = 3;
 		health.ps = player.AddComponent<ParticleSystem>();
 		player.AddComponent<AudioSource>();
-		player.AddComponent<ObjectToSave>();
+		player.AddComponent<ObjectToSave>().objectType = ObjectToSave.Type.Player;
 		Child("Footstep", player.transform, Vector3.zero).AddComponent<AudioSource>();
 
 		GameObject eye = Child("Camera", player.transform, new Vector3(0, 0.45f, 0));

@@ -86,10 +86,10 @@ public sealed class Checkpoint : MonoBehaviour
 				GameObject go = (GameObject)Instantiate(obj);
 				
 				if (go.GetComponent<ObjectToSave>().objectType == ObjectToSave.Type.Player)
-					go.GetComponent<FpsController>().xyRotation = playerRotation;
+					go.GetComponent<FpsController>().startRotation = playerRotation;
 			
-				// Activated last, after the rotation is restored, so the player's Awake and
-				// OnEnable see the saved rotation.
+				// Activated last, after the rotation is restored; the player's Start takes its
+				// look angles from startRotation, so the copy looks where the player looked.
 				go.SetActive(true);
 			}
 		}

@@ -182,12 +182,12 @@ namespace UnityEngine
 				default: velocity += force; break;
 			}
 		}
-		// Pushes away from the centre, weaker towards the radius.
+		// Pushes away from the centre (up from a centre at the body's own position), weaker towards the radius.
 		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius)
 		{
 			Vector3 d = transform.position - explosionPosition;
 			float fall = explosionRadius > 0f ? Mathf.Clamp01(1f - d.magnitude / explosionRadius) : 1f;
-			AddForce(d.normalized * explosionForce * fall);
+			AddForce((d.sqrMagnitude > 0f ? d.normalized : Vector3.up) * explosionForce * fall);
 		}
 	}
 

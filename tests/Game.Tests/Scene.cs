@@ -45,6 +45,11 @@ public abstract class Scene : IDisposable
 		return go.AddComponent<T>();
 	}
 
+	protected static void Near(Vector3 expected, Vector3 actual)
+	{
+		Assert.True(Vector3.Distance(expected, actual) < 0.01f, "expected " + expected + ", got " + actual);
+	}
+
 	protected static BoxCollider Box(string name, Vector3 position, Vector3 size, bool trigger = false)
 	{
 		BoxCollider box = Add<BoxCollider>(name, position);
