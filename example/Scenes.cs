@@ -66,6 +66,7 @@ public static class Scenes
 		controller.hand = hand.AddComponent<HandAnimator>();
 		controller.handPivot = hand.transform;
 
+		eye.AddComponent<AudioSource>();
 		ShootControl shoot = eye.AddComponent<ShootControl>();
 		shoot.hand = controller.hand;
 		GameObject glove = Child("Glove", eye.transform, new Vector3(0.3f, -0.2f, 0.5f));

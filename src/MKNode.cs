@@ -421,7 +421,7 @@ public class MKNode : MonoBehaviour
 		
 		List<GlassShatter> glasses = new List<GlassShatter>();
 
-		foreach(Object obj in ReferenceManager.GetRefs("Shatterable"))
+		foreach(Object obj in ReferenceManager.GetRefs("Shatterable") ?? new Object[0])
 		{
 			glasses.Add((GlassShatter)obj);
 		}

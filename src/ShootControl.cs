@@ -194,7 +194,7 @@ public class ShootControl : MonoBehaviour
 					if(m.state == MKNode.State.Sticky)
 						m.BreakJoint();
 
-					
+					int drained = m.Colour;
 					RaycastHit l;
 					// If solid geometry lies between the hit point and the camera, the colour is
 					// thrown back as a projectile from there instead of reaching the weapon.
@@ -247,9 +247,9 @@ public class ShootControl : MonoBehaviour
 					}
 
 					audio.PlayOneShot(drainSound);
-					// Indexed by colour minus one, so drainTypeSound needs an entry for every
-					// colour above Default.
-					audio.PlayOneShot(drainTypeSound[colourWeapon.Colour - 1]);
+					// Indexed by the drained colour minus one, so drainTypeSound needs an entry for
+					// every colour above None.
+					audio.PlayOneShot(drainTypeSound[drained - 1]);
 
 
 					hand.PlayAnimaiton(HandAnimator.Clips.Drain);
