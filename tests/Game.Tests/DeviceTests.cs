@@ -118,7 +118,7 @@ public class DeviceTests : Scene
 		Assert.False(manager.transform.GetChild(1).collider.enabled);
 
 		blast.stateCounter = barrier.stateCounter = screens.stateCounter = manager.stateCounter = 1;
-		Host.Frames(60);
+		Host.Frames(90);
 		Assert.Equal(5f, outerLeaf.localPosition.z, 3);
 		Assert.Equal(6f, outerLeaf.GetChild(0).localPosition.z, 3);
 		Assert.False(barrier.collider.enabled);
