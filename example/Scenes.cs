@@ -97,8 +97,8 @@ public static class Scenes
 		hudControl.textureAtlas = new Texture2D(256, 256);
 		hudControl.objects = new[] {
 			new QuadObj("crosshair", Vector3.zero, new Vector4(0, 0, 64, 64)),
-			new QuadObj("grab", Vector3.zero, new Vector4(64, 0, 128, 64)),
-			new QuadObj("trigger", Vector3.zero, new Vector4(128, 0, 192, 64)) };
+			new QuadObj("grab", Vector3.zero, new Vector4(64, 0, 64, 64)),
+			new QuadObj("trigger", Vector3.zero, new Vector4(128, 0, 64, 64)) };
 		Subtitle subtitle = hud.AddComponent<Subtitle>();
 		subtitle.style = Style();
 		subtitle.position = new[] { SubtitleSlot(0.5f, 0.95f), SubtitleSlot(0.5f, 0.8f) };
