@@ -83,7 +83,8 @@ public class Subtitle : MonoSingleton<Subtitle>
 			Vector2 size = new Vector2( GameManager.Resolution.width * 0.8f, GameManager.Resolution.height * 0.13f);
 			Vector2 pos = new Vector2( GameManager.Resolution.width - size.x, GameManager.Resolution.height - size.y);
 			
-			Vector2 iconPos = new Vector2( pos.x - size.x, pos.y);
+			// The portrait sits one subtitle height (a square portrait's width) left of the text.
+			Vector2 iconPos = new Vector2( pos.x - size.y, pos.y);
 			
 			for(int i = 0; i < Text.Length; i++)
 			{

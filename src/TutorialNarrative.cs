@@ -827,9 +827,10 @@ public class TutorialNarrative : MonoBehaviour
         // The 20 s delay also makes the hint above wait 20 s after the line ends.
         playDialogue("Human", 2, 20f);
 
-        if (humanVoiceStep == 2 && Time.time > humanDiagTimer - 8.593f && subTitleStep == 1)
+        // 10 is left by the drone's line in n2; 11 marks this line as shown, and n4 takes either.
+        if (humanVoiceStep == 2 && Time.time > humanDiagTimer - 8.593f && subTitleStep == 10)
         {
-            subTitleStep = 1;
+            subTitleStep = 11;
             Subtitle.Show(SThuman[4], 8.600f, 0);
         }
 
@@ -853,7 +854,7 @@ public class TutorialNarrative : MonoBehaviour
             humanDiagTimer = 0;
         }
 
-        if (droneVoiceStep == 3 && subTitleStep == 10)
+        if (droneVoiceStep == 3 && subTitleStep >= 10)
         {
             subTitleStep = 0;
             Subtitle.Show(STdrone[9], TutDrone[4].length + 0.5f, 1);
@@ -1539,7 +1540,7 @@ public class TutorialNarrative : MonoBehaviour
 
         if (humanVoiceStep == 12 && Time.time > humanDiagTimer)
         {
-            Subtitle.Show(SThuman[19], TutHuman[12].length, 0);
+            Subtitle.Show(SThuman[19], TutHuman[13].length, 0);
         }
         playDialogue("Human", 13, 0f);
 

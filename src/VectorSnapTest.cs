@@ -16,6 +16,8 @@ public class VectorSnapTest : MonoBehaviour
                 vectors.Add(new Vector2(
                     i + Random.Range(-0.2f, 0.2f), 
                     j + Random.Range(-0.2f, 0.2f)));
+                Vector3 snapped = new Vector3(vectors[vectors.Count - 1].x, vectors[vectors.Count - 1].y, 0).SnapTo(45);
+                snappedVectors.Add(new Vector2(snapped.x, snapped.y));
             }
         }
 	}
