@@ -81,7 +81,7 @@ public class AnimationTests : Scene
 
 		Host.Click(2 * 3 + 2);
 		Host.Frames(2);
-		Assert.True(tester.IsPlaying("Shoot"));
+		Assert.Contains("Shoot", tester.Played);
 		Host.Click(3 * 3 + 1);
 		Host.Frames(2);
 		Assert.True(tester.IsPlaying("Drain"));
