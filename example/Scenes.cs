@@ -55,7 +55,8 @@ public static class Scenes
 		player.AddComponent<ObjectToSave>().objectType = ObjectToSave.Type.Player;
 		Child("Footstep", player.transform, Vector3.zero).AddComponent<AudioSource>();
 
-		GameObject eye = Child("Camera", player.transform, new Vector3(0, 0.45f, 0));
+		GameObject eye = Child("Main Camera", player.transform, new Vector3(0, 0.45f, 0));
+		Child("Music", eye.transform, Vector3.zero).AddComponent<AudioSource>();
 		controller.playerCamera = eye.AddComponent<Camera>();
 		Child("Gun", eye.transform, Vector3.zero).AddComponent<Camera>();
 		GameObject hand = Child("Hand", eye.transform, Vector3.zero);

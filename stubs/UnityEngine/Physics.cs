@@ -302,29 +302,25 @@ namespace UnityEngine
 		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo) { return Linecast(start, end, out hitInfo, defaultMask); }
 		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask) { return Cast(start, end - start, 0f, out hitInfo, (end - start).magnitude, layerMask); }
 
-		static bool Overlap(Collider a, Collider b)
-		{
-			Vector3 amin, amax, bmin, bmax;
-			a.Box(out amin, out amax);
-			b.Box(out bmin, out bmax);
-			for (int i = 0; i < 3; i++)
-				if (amax[i] <= bmin[i] + skin || amin[i] >= bmax[i] - skin) return false;
-			return true;
-		}
-
 		// One fixed step's trigger and collision messages, to both objects of each pair.
 		internal static void Step()
 		{
 			List<Collider> all = All();
+			Vector3[] min = new Vector3[all.Count], max = new Vector3[all.Count];
+			Rigidbody[] body = new Rigidbody[all.Count];
+			for (int i = 0; i < all.Count; i++) { all[i].Box(out min[i], out max[i]); body[i] = all[i].Body; }
 			HashSet<KeyValuePair<Collider, Collider>> now = new HashSet<KeyValuePair<Collider, Collider>>();
 			for (int i = 0; i < all.Count; i++)
 				for (int j = i + 1; j < all.Count; j++)
 				{
 					Collider a = all[i], b = all[j];
-					if (a.transform.root == b.transform.root && a.Body == b.Body && a.Body != null) continue;
+					if (body[i] == body[j] && body[i] != null) continue;
 					bool trigger = a.isTrigger || b.isTrigger;
-					if (!trigger && a.Body == null && b.Body == null && !(a is CharacterController) && !(b is CharacterController)) continue;
-					if (Overlap(a, b)) now.Add(new KeyValuePair<Collider, Collider>(a, b));
+					if (!trigger && body[i] == null && body[j] == null && !(a is CharacterController) && !(b is CharacterController)) continue;
+					bool overlap = true;
+					for (int k = 0; k < 3 && overlap; k++)
+						if (max[i][k] <= min[j][k] + skin || min[i][k] >= max[j][k] - skin) overlap = false;
+					if (overlap) now.Add(new KeyValuePair<Collider, Collider>(a, b));
 				}
 			foreach (KeyValuePair<Collider, Collider> p in now) Message(p, touching.Contains(p) ? "Stay" : "Enter");
 			foreach (KeyValuePair<Collider, Collider> p in touching)

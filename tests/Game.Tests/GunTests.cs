@@ -79,7 +79,7 @@ public class GunTests : Scene
 		Key(KeyCode.Mouse1);
 		Assert.Equal(MKNode.State.None, source.state);
 		Assert.Equal((int)MKNode.State.None, gun.colourWeapon.Colour);
-		Assert.Contains("Camera: smog", Host.Sounds);
+		Assert.Contains("Main Camera: smog", Host.Sounds);
 		MKNode blob = System.Array.Find((MKNode[])Object.FindObjectsOfType(typeof(MKNode)), m => m.isProjectile);
 		Assert.Equal(MKNode.State.Smog, blob.state);
 
