@@ -187,8 +187,6 @@ namespace UnityEngine
 		public Texture GetTexture(string propertyName) { Texture t; return textures.TryGetValue(propertyName, out t) ? t : null; }
 		public void SetTexture(string propertyName, Texture texture) { textures[propertyName] = texture; }
 		public void SetTextureOffset(string propertyName, Vector2 offset) { offsets[propertyName] = offset; }
-		/// <summary>A texture offset that a script set (host).</summary>
-		public Vector2 GetTextureOffset(string propertyName) { Vector2 o; return offsets.TryGetValue(propertyName, out o) ? o : Vector2.zero; }
 	}
 
 	public abstract class Renderer : Component

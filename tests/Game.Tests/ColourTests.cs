@@ -24,22 +24,9 @@ public class ColourTests : Scene
 		});
 	}
 
-	static MKNode Node(string name, Vector3 position, MKNode.State state)
+	static MKNode Animated(string name, Vector3 position, MKNode.State state)
 	{
-		GameObject go = new GameObject(name);
-		go.transform.position = position;
-		go.AddComponent<MeshRenderer>();
-		go.AddComponent<ParticleEmitter>();
-		go.AddComponent<BoxCollider>();
-		go.AddComponent<Rigidbody>();
-		go.AddComponent<Animation>();
-		foreach (string clip in new[] { "CyanAnimation", "CyanPulse", "MagentaAnimation", "Idle" })
-			go.animation.AddClip(UnityEngine.AnimationClip.Blank(clip, 1f), clip);
-		go.AddComponent<MKAnimation>();
-		MKNode node = go.AddComponent<MKNode>();
-		node.state = state;
-		node.isProp = false;
-		return node;
+		return Node(name, position, state, "CyanAnimation", "CyanPulse", "MagentaAnimation", "Idle");
 	}
 
 	[Fact]
@@ -49,11 +36,11 @@ public class ColourTests : Scene
 		GameObject glass = null;
 		Build(() =>
 		{
-			blaster = Node("Blaster", new Vector3(3, 1, 3), MKNode.State.Shockwave);
+			blaster = Animated("Blaster", new Vector3(3, 1, 3), MKNode.State.Shockwave);
 			blaster.shkwaveInterval = 1f;
 			blaster.shkwaveBlastDelay = 0.5f;
 			typeof(MKNode).GetField("shockCollisionSize", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(blaster, Vector3.one * 0.25f);
-			cube = Node("Cube", new Vector3(5, 1, 3), MKNode.State.None);
+			cube = Animated("Cube", new Vector3(5, 1, 3), MKNode.State.None);
 			glass = new GameObject("Glass");
 			glass.transform.position = new Vector3(3, 1, 6);
 			glass.AddComponent<MeshFilter>();
@@ -79,8 +66,8 @@ public class ColourTests : Scene
 		Build(() =>
 		{
 			Box("Wall", new Vector3(10, 1, 0.9f), new Vector3(4, 4, 1));
-			sticky = Node("Sticky", new Vector3(10, 1, 0), MKNode.State.Sticky);
-			smog = Node("Smog", new Vector3(20, 1, 0), MKNode.State.None);
+			sticky = Animated("Sticky", new Vector3(10, 1, 0), MKNode.State.Sticky);
+			smog = Animated("Smog", new Vector3(20, 1, 0), MKNode.State.None);
 		});
 		Host.Frames(3);
 		ConfigurableJoint joint = sticky.GetComponent<ConfigurableJoint>();

@@ -33,7 +33,6 @@ public class DeviceTests : Scene
 		return t.gameObject;
 	}
 
-	static Texture2D[] Textures() { return new[] { new Texture2D(1, 1), new Texture2D(2, 2) }; }
 	static AudioClip[] Clips() { return new[] { AudioClip.Blank("open", 1), AudioClip.Blank("close", 1) }; }
 	static Texture Tex(GameObject go) { return go.renderer.material.GetTexture("_MainTex"); }
 
@@ -42,13 +41,12 @@ public class DeviceTests : Scene
 	{
 		Trigger simple = null, sliding = null, small = null;
 		DoorSimple door = null;
-		Texture2D[] lights = Textures();
+		Texture2D[] lights = null;
 		Build(() =>
 		{
-			simple = Device("Door", "Door A/Inner Light", "Door A/Outer Light", "Door A/Inner Ring", "Door A/Outer Ring", "Door A/Inner Ring2", "Door A/Outer Ring2", "Door B", "Door Frame/Frame Lights");
-			door = simple.gameObject.AddComponent<DoorSimple>();
-			door.lights = lights;
-			door.doorSound = Clips();
+			door = Door("Door");
+			simple = door.GetComponent<Trigger>();
+			lights = door.lights;
 			sliding = Device("Hatch", "Panel top", "Panel bottomA", "Panel bottomB", "Sensor");
 			sliding.gameObject.AddComponent<DoorOpenClose>().speed = 0.5f;
 			GameObject sensor = sliding.transform.FindChild("Sensor").gameObject;

@@ -20,14 +20,6 @@ public class FlowTests : Scene
 		return Box(name, position, size, true).gameObject.AddComponent<T>();
 	}
 
-	static Trigger Receiver(GameObject go, int count)
-	{
-		Trigger trigger = go.AddComponent<Trigger>();
-		trigger.type = Trigger.TriggerType.Receiver;
-		trigger.stateCounter = count;
-		return trigger;
-	}
-
 	[Fact]
 	public void LeavingACheckpointSavesAndResetRestoresTheCopies()
 	{

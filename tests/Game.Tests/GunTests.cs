@@ -14,21 +14,10 @@ public class GunTests : Scene
 		Host.Frames(2);
 	}
 
-	static MKNode Node(string name, Vector3 position, MKNode.State state, bool prop = false)
+	static MKNode Built(string name, Vector3 position, MKNode.State state)
 	{
 		MKNode node = null;
-		Build(() =>
-		{
-			GameObject go = new GameObject(name);
-			go.transform.position = position;
-			go.AddComponent<MeshRenderer>();
-			go.AddComponent<ParticleEmitter>();
-			go.AddComponent<BoxCollider>();
-			go.AddComponent<Rigidbody>();
-			node = go.AddComponent<MKNode>();
-			node.state = state;
-			node.isProp = prop;
-		});
+		Build(() => { node = Node(name, position, state); });
 		return node;
 	}
 
@@ -37,13 +26,13 @@ public class GunTests : Scene
 	[Fact]
 	public void AbsorbTakesANodesColourAndShootGivesItToAnother()
 	{
-		MKNode source = Node("Source", new Vector3(0, 1.45f, 5), MKNode.State.Smog);
+		MKNode source = Built("Source", new Vector3(0, 1.45f, 5), MKNode.State.Smog);
 		Key(KeyCode.Mouse1);
 		Assert.Equal((int)MKNode.State.Smog, gun.colourWeapon.Colour);
 		Assert.Equal(MKNode.State.None, source.state);
 		Assert.Equal(Color.yellow, HUDControl.GetHUD("crosshair").renderer.material.color);
 
-		MKNode target = Node("Target", new Vector3(0, 1.45f, 3), MKNode.State.Shockwave);
+		MKNode target = Built("Target", new Vector3(0, 1.45f, 3), MKNode.State.Shockwave);
 		Key(KeyCode.Mouse0);
 		Assert.Equal(MKNode.State.Smog, target.state);
 		Assert.Equal((int)MKNode.State.None, gun.colourWeapon.Colour);
@@ -55,7 +44,7 @@ public class GunTests : Scene
 	[Fact]
 	public void UnlimitedSourceCountsDownAndTakesItsColourBack()
 	{
-		MKNode source = Node("Source", new Vector3(0, 1.45f, 5), MKNode.State.Sticky);
+		MKNode source = Built("Source", new Vector3(0, 1.45f, 5), MKNode.State.Sticky);
 		source.unlimitedSource = true;
 		source.unlimitedLimiter = 2;
 		Key(KeyCode.Mouse1);
@@ -73,7 +62,7 @@ public class GunTests : Scene
 	public void GeometryInTheWayOrAPlainWallTurnsTheColourIntoAProjectile()
 	{
 		gun.drainTypeSound = new[] { AudioClip.Blank("shock", 1), AudioClip.Blank("sticky", 1), AudioClip.Blank("smog", 1) };
-		MKNode source = Node("Source", new Vector3(0, 1.45f, 5), MKNode.State.Smog);
+		MKNode source = Built("Source", new Vector3(0, 1.45f, 5), MKNode.State.Smog);
 		BoxCollider glass = Box("Glass", new Vector3(0, 1.45f, 3), new Vector3(2, 2, 0.2f));
 		glass.gameObject.layer = LayerMask.NameToLayer("BarrierGlass");
 		Key(KeyCode.Mouse1);
@@ -96,7 +85,7 @@ public class GunTests : Scene
 	[Fact]
 	public void InteractHoldsAnObjectOnASpringAndThrowReleasesIt()
 	{
-		MKNode box = Node("Box", new Vector3(0, 1.45f, 4), MKNode.State.None);
+		MKNode box = Built("Box", new Vector3(0, 1.45f, 4), MKNode.State.None);
 		Key(KeyCode.F);
 		SpringJoint joint = box.GetComponent<SpringJoint>();
 		Assert.Equal("HolderHelper", joint.connectedBody.name);

@@ -47,6 +47,9 @@ public class PlayerTests : Scene
 	[Fact]
 	public void LooksWithinTheLimitAndShakesTheCamera()
 	{
+		GameManager.FOV = 80;
+		Assert.Equal(80f, controller.playerCamera.fieldOfView);
+		Assert.Equal(80f, player.transform.FindChild("Main Camera/Gun").GetComponent<Camera>().fieldOfView);
 		GameManager.MouseSpeed = 10;
 		Host.Mouse(2, 0);
 		Host.Frames(40);

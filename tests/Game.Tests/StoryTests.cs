@@ -42,20 +42,6 @@ public class StoryTests : Scene
 		return latches;
 	}
 
-	static GameObject Door(string name)
-	{
-		GameObject door = Thing(name);
-		foreach (string path in new[] { "Door A", "Door B", "Door Frame" }) Thing(path).transform.parent = door.transform;
-		foreach (string path in new[] { "Inner Light", "Outer Light", "Inner Ring", "Outer Ring", "Inner Ring2", "Outer Ring2" }) Thing(path).transform.parent = door.transform.FindChild("Door A");
-		Thing("Frame Lights").transform.parent = door.transform.FindChild("Door Frame");
-		door.AddComponent<Trigger>().type = Trigger.TriggerType.Receiver;
-		DoorSimple simple = door.AddComponent<DoorSimple>();
-		simple.lights = new[] { new Texture2D(1, 1), new Texture2D(1, 1) };
-		simple.doorSound = new AudioClip[2];
-		simple.reversed = true;
-		return door;
-	}
-
 	void Enter(GameObject latch)
 	{
 		player.transform.position = latch.transform.position;
@@ -81,8 +67,9 @@ public class StoryTests : Scene
 			level.diagSource = Things("Speaker", 6);
 			level.triggerObjs = latches;
 			level.lv1Assets = Things("Asset", 12);
-			level.lv1Assets[0] = Door("Area A door");
-			level.lv1Assets[10] = Door("Ambush door");
+			level.lv1Assets[0] = Door("Area A door").gameObject;
+			level.lv1Assets[10] = Door("Ambush door").gameObject;
+			level.lv1Assets[0].GetComponent<DoorSimple>().reversed = level.lv1Assets[10].GetComponent<DoorSimple>().reversed = true;
 			foreach (int i in new[] { 6, 8, 9 }) level.lv1Assets[i].AddComponent<Trigger>().type = Trigger.TriggerType.Receiver;
 			level.area = Things("Area", 5);
 			level.keyMachineImages = keyImages;

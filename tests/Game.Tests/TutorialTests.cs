@@ -29,13 +29,6 @@ public class TutorialTests : Scene
 		return go;
 	}
 
-	static Trigger Receiver(GameObject go)
-	{
-		Trigger t = go.AddComponent<Trigger>();
-		t.type = Trigger.TriggerType.Receiver;
-		return t;
-	}
-
 	static GameObject Emitter(string name, Transform parent)
 	{
 		GameObject fx = Thing("plasmaBuildUpFX", parent);
@@ -85,13 +78,7 @@ public class TutorialTests : Scene
 			Receiver(assets[21]);
 			Receiver(Thing("SlotTrigger", assets[21].transform));
 			Receiver(assets[31]);
-			foreach (string path in new[] { "Door A", "Door B", "Door Frame" }) Thing(path, assets[2].transform);
-			foreach (string path in new[] { "Inner Light", "Outer Light", "Inner Ring", "Outer Ring", "Inner Ring2", "Outer Ring2" }) Thing(path, assets[2].transform.FindChild("Door A"));
-			Thing("Frame Lights", assets[2].transform.FindChild("Door Frame"));
-			Receiver(assets[2]);
-			DoorSimple door = assets[2].AddComponent<DoorSimple>();
-			door.lights = Textures(2);
-			door.doorSound = new AudioClip[2];
+			assets[2] = Door("Asset 2").gameObject;
 
 			tutorial = new GameObject("TutorialManager").AddComponent<TutorialNarrative>();
 			tutorial.tutAssets = assets;
@@ -153,7 +140,7 @@ public class TutorialTests : Scene
 		Assert.True(Said("This way."));
 		Assert.True(Said("This one is my favourite. The shockwave monokrome."));
 		Run(2);
-		Assert.Contains("Asset 2: null", Host.Sounds);
+		Assert.Contains("Asset 2: open", Host.Sounds);
 
 		tutorial.narrativeStep = 1;
 		Run(60);

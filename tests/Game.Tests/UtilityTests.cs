@@ -40,4 +40,16 @@ public class UtilityTests : Scene
 		Vector3 snapped = Mathr.SnapTo(new Vector3(1, 0.2f, 0), 45f);
 		Assert.Equal(90f, Vector3.Angle(snapped, Vector3.up), 3);
 	}
+
+	[Fact]
+	public void LumosUtilHashesDatesAndSkipsEmptyValues()
+	{
+		Assert.Equal("5d41402abc4b2a76b9719d911017c592", LumosUtil.MD5Hash("he", "llo"));
+		Assert.Equal(new System.DateTime(1970, 1, 2, 0, 0, 1), LumosUtil.UnixTimestampToDateTime(86401));
+		System.Collections.Hashtable dict = new System.Collections.Hashtable { { "id", "1" } };
+		LumosUtil.AddToDictionaryIfNonempty(dict, "id", "");
+		LumosUtil.AddToDictionaryIfNonempty(dict, "name", "cube");
+		Assert.Equal("1", dict["id"]);
+		Assert.Equal("cube", dict["name"]);
+	}
 }
