@@ -86,6 +86,11 @@ public class GunTests : Scene
 	public void InteractHoldsAnObjectOnASpringAndThrowReleasesIt()
 	{
 		MKNode box = Built("Box", new Vector3(0, 1.45f, 4), MKNode.State.None);
+		Host.Frame();
+		Assert.True(HUDControl.GetHUD("grab").activeSelf);
+		Key(KeyCode.F);
+		Key(KeyCode.F);
+		Assert.Null(box.GetComponent<SpringJoint>());
 		Key(KeyCode.F);
 		SpringJoint joint = box.GetComponent<SpringJoint>();
 		Assert.Equal("HolderHelper", joint.connectedBody.name);

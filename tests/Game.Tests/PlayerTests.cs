@@ -38,8 +38,14 @@ public class PlayerTests : Scene
 		Host.Frames(3);
 		Host.Release(KeyCode.Space);
 		float top = 0;
-		for (int i = 0; i < 80; i++) { Host.Frame(); top = Mathf.Clamp(player.transform.position.y, top, 100); }
-		Assert.True(top > 3f);
+		for (int i = 0; i < 80; i++)
+		{
+			if (i == 20) Host.Hold(KeyCode.Space);
+			if (i == 30) Host.Release(KeyCode.Space);
+			Host.Frame();
+			top = Mathf.Clamp(player.transform.position.y, top, 100);
+		}
+		Assert.InRange(top, 3f, 4f);
 		Assert.Equal(1f, player.transform.position.y, 2);
 		Assert.True(player.GetComponent<CharacterController>().isGrounded);
 	}
