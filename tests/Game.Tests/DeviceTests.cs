@@ -4,33 +4,16 @@ using Xunit;
 /// <summary>J16: devices that follow their Trigger's State.</summary>
 public class DeviceTests : Scene
 {
-	/// <summary>An object with a receiving Trigger, an AudioSource and children at the given paths.</summary>
+	/// <summary>An object with a receiving Trigger, an AudioSource and children at the given paths,
+	/// each with a renderer and a collider.</summary>
 	static Trigger Device(string name, params string[] paths)
 	{
 		GameObject root = new GameObject(name);
 		root.AddComponent<AudioSource>();
-		foreach (string path in paths) Path(root.transform, path);
-		Trigger trigger = root.AddComponent<Trigger>();
-		trigger.type = Trigger.TriggerType.Receiver;
-		return trigger;
-	}
-
-	static GameObject Path(Transform root, string path)
-	{
-		Transform t = root;
-		foreach (string part in path.Split('/'))
-		{
-			Transform next = t.FindChild(part);
-			if (next == null)
-			{
-				next = new GameObject(part).transform;
-				next.parent = t;
-				next.gameObject.AddComponent<MeshRenderer>();
-				next.gameObject.AddComponent<BoxCollider>();
-			}
-			t = next;
-		}
-		return t.gameObject;
+		foreach (string path in paths)
+			for (Transform t = Child(root.transform, path).transform; t != root.transform; t = t.parent)
+				if (t.GetComponent<Collider>() == null) t.gameObject.AddComponent<BoxCollider>();
+		return Receiver(root);
 	}
 
 	static AudioClip[] Clips() { return new[] { AudioClip.Blank("open", 1), AudioClip.Blank("close", 1) }; }

@@ -80,26 +80,31 @@ public abstract class Scene : IDisposable
 		return node;
 	}
 
+	/// <summary>The child at a path of names below root, made with a renderer where missing.</summary>
+	protected static GameObject Child(Transform root, string path)
+	{
+		Transform t = root;
+		foreach (string part in path.Split('/'))
+		{
+			Transform next = t.FindChild(part);
+			if (next == null)
+			{
+				next = new GameObject(part).transform;
+				next.parent = t;
+				next.gameObject.AddComponent<MeshRenderer>();
+			}
+			t = next;
+		}
+		return t.gameObject;
+	}
+
 	/// <summary>A DoorSimple with the leaves, lights and rings that its Start finds, and its Trigger.</summary>
 	protected static DoorSimple Door(string name)
 	{
 		GameObject door = new GameObject(name);
 		door.AddComponent<AudioSource>();
 		foreach (string path in new[] { "Door A/Inner Light", "Door A/Outer Light", "Door A/Inner Ring", "Door A/Outer Ring", "Door A/Inner Ring2", "Door A/Outer Ring2", "Door B", "Door Frame/Frame Lights" })
-		{
-			Transform t = door.transform;
-			foreach (string part in path.Split('/'))
-			{
-				Transform next = t.FindChild(part);
-				if (next == null)
-				{
-					next = new GameObject(part).transform;
-					next.parent = t;
-					next.gameObject.AddComponent<MeshRenderer>();
-				}
-				t = next;
-			}
-		}
+			Child(door.transform, path);
 		Receiver(door);
 		DoorSimple simple = door.AddComponent<DoorSimple>();
 		simple.lights = new[] { new Texture2D(1, 1), new Texture2D(2, 2) };
