@@ -207,8 +207,6 @@ namespace UnityEngine
 				}
 		}
 
-		internal static void SetActiveQuietly(GameObject go, bool value) { go.active = value; }
-
 		internal static void Added(Component c)
 		{
 			Behaviour b = c as Behaviour;

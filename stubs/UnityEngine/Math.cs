@@ -207,7 +207,6 @@ namespace UnityEngine
 			Vector3 cx = r * new Vector3(s.x, 0, 0), cy = r * new Vector3(0, s.y, 0), cz = r * new Vector3(0, 0, s.z);
 			return new Matrix4x4 { m = new float[] { cx.x, cy.x, cz.x, t.x, cx.y, cy.y, cz.y, t.y, cx.z, cy.z, cz.z, t.z, 0, 0, 0, 1 } };
 		}
-		internal static Matrix4x4 identity { get { return TRS(Vector3.zero, Quaternion.identity, Vector3.one); } }
 		internal static Matrix4x4 Multiply(Matrix4x4 a, Matrix4x4 b)
 		{
 			float[] r = new float[16];

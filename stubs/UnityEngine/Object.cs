@@ -299,7 +299,7 @@ namespace UnityEngine
 			map[source.transform] = copy.transform;
 			copy.tag = source.tag;
 			copy.layer = source.layer;
-			Host.SetActiveQuietly(copy, source.activeSelf);
+			copy.active = source.activeSelf;
 			if (parent != null) copy.transform.SetParentLocal(parent);
 			copy.transform.localPosition = source.transform.localPosition;
 			copy.transform.localRotation = source.transform.localRotation;

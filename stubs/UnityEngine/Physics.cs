@@ -97,6 +97,7 @@ namespace UnityEngine
 		{
 			CollisionFlags flags = CollisionFlags.None;
 			isGrounded = false;
+			List<Collider> solids = Physics.All().FindAll(c => !c.isTrigger && !c.transform.IsChildOf(transform));
 			for (int axis = 0; axis < 3; axis++)
 			{
 				float d = motion[axis];
@@ -105,9 +106,8 @@ namespace UnityEngine
 				Box(out min, out max);
 				Collider blocker = null;
 				float allowed = d;
-				foreach (Collider c in Physics.All())
+				foreach (Collider c in solids)
 				{
-					if (c.isTrigger || c == this || c.transform.IsChildOf(transform)) continue;
 					Vector3 cmin, cmax;
 					c.Box(out cmin, out cmax);
 					bool overlapOthers = true;
@@ -139,9 +139,8 @@ namespace UnityEngine
 			{
 				Vector3 min, max;
 				Box(out min, out max);
-				foreach (Collider c in Physics.All())
+				foreach (Collider c in solids)
 				{
-					if (c.isTrigger || c.transform.IsChildOf(transform)) continue;
 					Vector3 cmin, cmax;
 					c.Box(out cmin, out cmax);
 					if (max.x > cmin.x && min.x < cmax.x && max.z > cmin.z && min.z < cmax.z && cmax.y <= min.y + Physics.skin && cmax.y >= min.y - skinWidth) isGrounded = true;

@@ -53,7 +53,7 @@ namespace UnityEngine
 
 	public class Input
 	{
-		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> once = new HashSet<KeyCode>();
 		static readonly List<KeyValuePair<KeyCode, int>> fed = new List<KeyValuePair<KeyCode, int>>();
 		internal static float mouseX, mouseY, scroll;
@@ -62,7 +62,7 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			held.Clear(); down.Clear(); up.Clear(); once.Clear(); fed.Clear();
+			held.Clear(); down.Clear(); once.Clear(); fed.Clear();
 			mouseX = mouseY = scroll = axisX = axisY = axisScroll = 0f;
 			firstDown = KeyCode.None;
 		}
@@ -71,13 +71,13 @@ namespace UnityEngine
 
 		internal static void BeginFrame()
 		{
-			down.Clear(); up.Clear();
-			foreach (KeyCode k in once) { held.Remove(k); up.Add(k); }
+			down.Clear();
+			foreach (KeyCode k in once) held.Remove(k);
 			once.Clear();
 			firstDown = KeyCode.None;
 			foreach (KeyValuePair<KeyCode, int> f in fed)
 			{
-				if (f.Value == 2) { if (held.Remove(f.Key)) up.Add(f.Key); continue; }
+				if (f.Value == 2) { held.Remove(f.Key); continue; }
 				if (!held.Contains(f.Key)) down.Add(f.Key);
 				held.Add(f.Key);
 				if (f.Value == 0) once.Add(f.Key);

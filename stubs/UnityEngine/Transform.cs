@@ -29,11 +29,8 @@ namespace UnityEngine
 		{
 			get { return parentTransform == null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl); }
 		}
-		internal Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		internal Vector3 up { get { return rotation * Vector3.up; } }
-		internal Vector3 right { get { return rotation * Vector3.right; } }
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
@@ -47,7 +44,6 @@ namespace UnityEngine
 			return new Vector3(Div(v.x, localScl.x), Div(v.y, localScl.y), Div(v.z, localScl.z));
 		}
 		static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
-		internal Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
 		public Matrix4x4 localToWorldMatrix
 		{

@@ -36,7 +36,7 @@ public class DeviceTests : Scene
 			sensor.collider.isTrigger = true;
 			sensor.AddComponent<DoorBlocking>().WhatDoorIsThis = DoorBlocking.door.top;
 			small = Device("Small", "DoorTop/SlotA", "DoorTop/SlotB", "DoorTop/slotMiddle", "DoorBottom", "FloorPanel A", "FloorPanel B", "SlotTrigger");
-			small.transform.FindChild("SlotTrigger").gameObject.AddComponent<Trigger>().type = Trigger.TriggerType.Receiver;
+			Receiver(small.transform.FindChild("SlotTrigger").gameObject);
 			small.gameObject.AddComponent<smallDoor>().doorSound = Clips();
 		});
 		Transform leafA = simple.transform.FindChild("Door A"), top = sliding.transform.FindChild("Panel top"), smallTop = small.transform.FindChild("DoorTop");

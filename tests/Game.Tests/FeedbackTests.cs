@@ -16,9 +16,7 @@ public class FeedbackTests : Scene
 			c.AddComponent<MeshRenderer>();
 			c.AddComponent<ParticleSystem>();
 		}
-		Trigger t = go.AddComponent<Trigger>();
-		t.type = Trigger.TriggerType.Receiver;
-		return t;
+		return Receiver(go);
 	}
 
 	static Texture Tex(Component c) { return c.renderer.material.GetTexture("_MainTex"); }

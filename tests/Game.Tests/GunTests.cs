@@ -113,8 +113,7 @@ public class GunTests : Scene
 		Trigger button = null, door = null;
 		Build(() =>
 		{
-			door = new GameObject("Door").AddComponent<Trigger>();
-			door.type = Trigger.TriggerType.Receiver;
+			door = Receiver(new GameObject("Door"));
 			button = Box("Button", new Vector3(0, 1.45f, 3), Vector3.one).gameObject.AddComponent<Trigger>();
 			button.gameObject.AddComponent<AudioSource>();
 			button.Events = new[] { new EventNode(EventNode.EventType.Toggle, door.gameObject) };

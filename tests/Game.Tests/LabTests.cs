@@ -64,8 +64,7 @@ public class LabTests : Scene
 		Build(() =>
 		{
 			lab = Table("Table");
-			power = lab.gameObject.AddComponent<Trigger>();
-			power.type = Trigger.TriggerType.Receiver;
+			power = Receiver(lab.gameObject);
 			lab.gameObject.AddComponent<TestingTableDSTrigger>().deviceTemplate = new[] { 0, 1, 0 };
 		});
 		power.stateCounter = 1;

@@ -70,7 +70,7 @@ public class StoryTests : Scene
 			level.lv1Assets[0] = Door("Area A door").gameObject;
 			level.lv1Assets[10] = Door("Ambush door").gameObject;
 			level.lv1Assets[0].GetComponent<DoorSimple>().reversed = level.lv1Assets[10].GetComponent<DoorSimple>().reversed = true;
-			foreach (int i in new[] { 6, 8, 9 }) level.lv1Assets[i].AddComponent<Trigger>().type = Trigger.TriggerType.Receiver;
+			foreach (int i in new[] { 6, 8, 9 }) Receiver(level.lv1Assets[i]);
 			level.area = Things("Area", 5);
 			level.keyMachineImages = keyImages;
 		});
@@ -178,7 +178,7 @@ public class StoryTests : Scene
 		Build(() =>
 		{
 			assets = Things("Asset", 6);
-			assets[0].AddComponent<Trigger>().type = Trigger.TriggerType.Receiver;
+			Receiver(assets[0]);
 			MovingPlatform lift = assets[0].AddComponent<MovingPlatform>();
 			lift.destination = new Vector3(0, 3, 0);
 			lift.speed = 10;
