@@ -184,7 +184,11 @@ public class FileIO
             if (writer != null)
             {
                 // Every line except the last is followed by a newline, so {"a","b"} writes "a", a
-                // newline, then "b". A later append continues on that last line.
+                // newline, then "b". An append to a file with lines starts on a new line.
+                if (append && writer.BaseStream.Length > 0)
+                {
+                    writer.WriteLine();
+                }
                 for (int i = 0; i < data.Length; i++) 
                 {
                     if (i <= data.Length - 2) 

@@ -5,13 +5,13 @@ public struct Mathr {
 	public const float Tau = 2 * Mathf.PI;
 
 	/// <summary>
-	/// Shifts by max, not by the range width, and only once; 370 with max 360 gives 10.
+	/// Shifts once by the range width; 370 with 0 to 360 gives 10.
 	/// </summary>
 	public static float LoopAround(float value, float min, float max) {
 		if(value < min)
-			return value + max;
+			return value + (max - min);
 		else if(value > max)
-			return value - max;
+			return value - (max - min);
 
 		return value;
 	}
@@ -41,18 +41,9 @@ public struct Mathr {
 	}
 
 	public static int SnapTo(float angle, int limit) {
-		// Integer division; limit 7 gives 51, not 51.43. Exact multiples and remainders of exactly
-		// half return 0.
-		float angleSnap = 360 / limit;
-		float remainder = angle % angleSnap;
-		
-		if (remainder > 0 && remainder < angleSnap / 2) {
-			return Mathf.RoundToInt(angle - remainder);
-		} else if (remainder < angleSnap && remainder > angleSnap / 2) {
-			return Mathf.RoundToInt(angle + (angleSnap - remainder));
-		}
-		
-		return 0;
+		// The nearest multiple of 360/limit; limit 7 snaps to multiples of 51.43.
+		float angleSnap = 360f / limit;
+		return Mathf.RoundToInt(Mathf.Round(angle / angleSnap) * angleSnap);
 	}
 
 	public static int SnapTo(Vector2 vector, int limit) {
@@ -83,8 +74,8 @@ public struct Mathr {
 	}
 
 	public static float LineSize(int point, int distance) {
-		// Integer division; distance 5 gives half 2, so point 4 returns 0.
-		float half = distance / 2;
+		// Rises from 0 at point 0 to 1 at half the distance, and back to 0 at the distance.
+		float half = distance / 2f;
 		if (point < half) {
 			return (float)point / half;
 		} else {

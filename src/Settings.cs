@@ -183,9 +183,8 @@ public static class Settings {
 		string disp = "Settings:\n";
 
 		foreach(SettingGroup sg in SettingList) {
-			// No newline is added between groups, so each next heading runs on from the last
-			// setting.
-			disp += sg.ToString();
+			// Each group ends with a newline, so the next heading starts on its own line.
+			disp += sg.ToString() + '\n';
 		}
 		return disp;
 	}

@@ -236,10 +236,13 @@ namespace UnityEngine
 	{
 		List<int[]> subMeshes = new List<int[]> { new int[0] };
 
-		public Vector3[] vertices { get; set; }
-		public Vector3[] normals { get; set; }
-		public Vector2[] uv { get; set; }
-		public Mesh() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; }
+		Vector3[] vertexList = new Vector3[0], normalList = new Vector3[0];
+		Vector2[] uvList = new Vector2[0];
+
+		// As in Unity, the arrays are copied on the way in and on the way out.
+		public Vector3[] vertices { get { return (Vector3[])vertexList.Clone(); } set { vertexList = (Vector3[])value.Clone(); } }
+		public Vector3[] normals { get { return (Vector3[])normalList.Clone(); } set { normalList = (Vector3[])value.Clone(); } }
+		public Vector2[] uv { get { return (Vector2[])uvList.Clone(); } set { uvList = (Vector2[])value.Clone(); } }
 
 		public int[] triangles
 		{
@@ -256,11 +259,11 @@ namespace UnityEngine
 		public void Optimize() { }
 		public void RecalculateNormals()
 		{
-			Vector3[] n = new Vector3[vertices.Length];
+			Vector3[] n = new Vector3[vertexList.Length];
 			int[] t = triangles;
 			for (int i = 0; i + 2 < t.Length; i += 3)
 			{
-				Vector3 face = Vector3.Cross(vertices[t[i + 1]] - vertices[t[i]], vertices[t[i + 2]] - vertices[t[i]]);
+				Vector3 face = Vector3.Cross(vertexList[t[i + 1]] - vertexList[t[i]], vertexList[t[i + 2]] - vertexList[t[i]]);
 				n[t[i]] += face; n[t[i + 1]] += face; n[t[i + 2]] += face;
 			}
 			for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
@@ -289,7 +292,7 @@ namespace UnityEngine
 		}
 		internal Mesh Copy()
 		{
-			Mesh m = new Mesh { name = name + " Instance", vertices = (Vector3[])vertices.Clone(), normals = (Vector3[])normals.Clone(), uv = (Vector2[])uv.Clone() };
+			Mesh m = new Mesh { name = name + " Instance", vertices = vertexList, normals = normalList, uv = uvList };
 			m.subMeshes = new List<int[]>(subMeshes);
 			return m;
 		}

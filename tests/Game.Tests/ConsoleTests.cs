@@ -39,6 +39,7 @@ public class ConsoleTests : Scene
 		Assert.Equal("75", Settings.Get("[Video]", "Fov").Data);
 		Assert.Equal("0.4", Settings.Get("[Audio]", "Music").Data);
 		Assert.Single(Settings.GetGroup("[Audio]"));
+		Assert.Contains("\n[Audio]\nMusic 0.4\n", Settings.Display());
 	}
 
 	[Fact]

@@ -35,10 +35,38 @@ public class UtilityTests : Scene
 	public void MathrSnapsAndLoops()
 	{
 		Assert.Equal(10f, Mathr.LoopAround(370f, 0f, 360f));
+		Assert.Equal(-170f, Mathr.LoopAround(190f, -180f, 180f));
 		Assert.Equal(90, Mathr.SnapTo(80f, 4));
+		Assert.Equal(90, Mathr.SnapTo(90f, 4));
+		Assert.Equal(-90, Mathr.SnapTo(-100f, 4));
+		Assert.Equal(0f, Mathr.LineSize(5, 5));
 		Assert.Equal(1, Mathr.SnapTo(new Vector2(0, 1), 4));
 		Vector3 snapped = Mathr.SnapTo(new Vector3(1, 0.2f, 0), 45f);
 		Assert.Equal(90f, Vector3.Angle(snapped, Vector3.up), 3);
+	}
+
+	[Fact]
+	public void WorldPointsLeaveTheMeshAsItWas()
+	{
+		GameObject glass = new GameObject("Glass");
+		glass.transform.position = new Vector3(10, 0, 0);
+		glass.AddComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new[] { Vector3.zero } };
+		Helper.GetWorldPointsIn(glass.transform);
+		Near(new Vector3(10, 0, 0), Helper.GetWorldPointsIn(glass.transform)[0]);
+	}
+
+	[Fact]
+	public void AppendedLinesStartOnTheirOwnLine()
+	{
+		string path = System.IO.Path.Combine(DataPath, "lines.txt");
+		FIO.OverwriteFile(path, new[] { "a", "b" });
+		FIO.AddToFile(path, new[] { "c" });
+		Assert.Equal(new[] { "a", "b", "c" }, FIO.ReadFile(path));
+
+		FileIO io = new FileIO();
+		io.OverwriteFile(path, new[] { "a", "b" });
+		io.AddToFile(path, new[] { "c" });
+		Assert.Equal(new[] { "a", "b", "c" }, io.ReadFile(path));
 	}
 
 	[Fact]
