@@ -42,6 +42,7 @@ public sealed class Checkpoint : MonoBehaviour
 		SavedObjects.List.Clear();
 
 		ObjectToSave[] objs = (ObjectToSave[])FindObjectsOfType(typeof(ObjectToSave));
+		Object[] players = ReferenceManager.GetRefs("Player");
 		
 		for (int i = 0; i < objs.Length; i++)
 		{
@@ -52,12 +53,15 @@ public sealed class Checkpoint : MonoBehaviour
 
 			GameObject obj = (GameObject)Instantiate(objs[i].gameObject);
 		
-			// Copies are deactivated at once so they don't run or collide while they wait in the
-			// scene.
+			// Instantiate wakes the copy, and a player's copy registers itself as "Player"; copies
+			// are deactivated at once so they don't run or collide while they wait in the scene,
+			// and the live player is registered again below.
 			obj.SetActive(false);
 			
 			SavedObjects.List.Add(obj);
 		}
+		if (players != null)
+			ReferenceManager.SetRef("Player", players);
 		
 		// The checkpoint is destroyed only after the snapshot is taken, so it saves just once.
 		if (destroyOnSave)

@@ -122,12 +122,15 @@ public class GameManager : MonoBehaviour
         }
         set
         {
-            if (fov != value)
+            // Set every time: a level's GameManager loads the value that the menu already set, and
+            // the level's cameras still need it. A destroyed registered player is skipped.
             {
                 fov = value;
-                if (ReferenceManager.GetRefs("Player") != null)
+                if (ReferenceManager.GetRef<GameObject>("Player") != null)
                 {
-                    ReferenceManager.GetRef<GameObject>("Player").GetComponent<FpsController>().playerCamera.fieldOfView = fov;
+                    // An empty playerCamera is filled later by FpsController.Start.
+                    if (ReferenceManager.GetRef<GameObject>("Player").GetComponent<FpsController>().playerCamera != null)
+                        ReferenceManager.GetRef<GameObject>("Player").GetComponent<FpsController>().playerCamera.fieldOfView = fov;
                     // Needs a child named "Gun" with its own Camera under the player, kept at the
                     // same FOV.
                     ReferenceManager.GetRef<GameObject>("Player").transform.Search("Gun").GetComponent<Camera>().fieldOfView = fov;

@@ -90,10 +90,11 @@ public class MainMenu : MonoBehaviour
 					// Only the first line of the file counts: any positive integer enables
 					// tracking. An empty file leaves useLumos false.
 					useLumos = int.Parse(data[0]) > 0 ? true : false;
-					// A saved refusal removes the tracking object, as Continue does.
-					if (!useLumos)
-						Destroy(GameObject.Find("Lumos"));
 				}
+				// A saved choice that leaves tracking off removes the tracking object, as Continue
+				// does.
+				if (!useLumos)
+					Destroy(GameObject.Find("Lumos"));
 			}
 		}
 
@@ -298,6 +299,8 @@ public class MainMenu : MonoBehaviour
 		Rect newArea = new Rect(0, 0, optionsPos.width, optionsPos.height - (toggleY + toggleHeight) * 1.2f);
 
 		Rect gPos = new Rect((newArea.width - newArea.width * 0.2f) * 0.3f, newArea.y, newArea.width * 0.2f, newArea.height * 0.07f);
+		float parsedValue;
+		int parsedFov;
 
 		if (optionSelect == options.Controls)
 		{
@@ -307,9 +310,9 @@ public class MainMenu : MonoBehaviour
 			gPos.x = (newArea.width - newArea.width * 0.2f) * 0.2f;
 			GUI.Label(gPos, "Mouse Speed:", lytSmallFont);
 			gPos.x += (newArea.width - newArea.width * 0.2f) * 0.4f;
-			// The text field shows the rounded value. Text that is not a number makes float.Parse
-			// throw, so a non-numeric entry in the field breaks the GUI call.
-			mouseSpeed = float.Parse(GUI.TextField(gPos, Mathf.Round(mouseSpeed).ToString()));
+			// The text field shows the rounded value. Text that is not a number keeps the old value.
+			if (float.TryParse(GUI.TextField(gPos, Mathf.Round(mouseSpeed).ToString()), out parsedValue))
+				mouseSpeed = parsedValue;
 
 			newArea.y += newArea.height * 0.1f;
 
@@ -407,7 +410,8 @@ public class MainMenu : MonoBehaviour
 			gPos.x += (newArea.width - newArea.width * 0.2f) * 0.5f;
 			// FOV is stored as a whole number. The slider covers 60 to 92 with a thumb size of 2,
 			// so values from 60 to 90 can be reached by dragging.
-			fov = int.Parse(GUI.TextField(gPos, fov.ToString()));
+			if (int.TryParse(GUI.TextField(gPos, fov.ToString()), out parsedFov))
+				fov = parsedFov;
 
 			newArea.y += newArea.height * 0.1f;
 
@@ -429,7 +433,8 @@ public class MainMenu : MonoBehaviour
 			gPos.x = (newArea.width - newArea.width * 0.2f) * 0.65f;
 			// Volumes are kept as 0 to 1 and shown as percent. For example, 0.75 is shown as 75,
 			// and typing 50 stores 0.5.
-			effectVolume = float.Parse(GUI.TextField(gPos, Mathf.RoundToInt(effectVolume * 100).ToString())) / 100;
+			if (float.TryParse(GUI.TextField(gPos, Mathf.RoundToInt(effectVolume * 100).ToString()), out parsedValue))
+				effectVolume = parsedValue / 100;
 			newArea.y += newArea.height * 0.1f;
 			// Range 0 to 105 with a thumb size of 5 allows dragging up to 100, which is a volume
 			// of 1.0.
@@ -440,7 +445,8 @@ public class MainMenu : MonoBehaviour
 			gPos.x = (newArea.width - newArea.width * 0.2f) * 0.2f;
 			GUI.Label(gPos, "Dialogue volume:", lytSmallFont);
 			gPos.x = (newArea.width - newArea.width * 0.2f) * 0.7f;
-			voiceVolume = float.Parse(GUI.TextField(gPos, Mathf.RoundToInt(voiceVolume * 100).ToString())) / 100;
+			if (float.TryParse(GUI.TextField(gPos, Mathf.RoundToInt(voiceVolume * 100).ToString()), out parsedValue))
+				voiceVolume = parsedValue / 100;
 			newArea.y += newArea.height * 0.1f;
 			voiceVolume = GUI.HorizontalScrollbar(new Rect((newArea.width - newArea.width * 0.8f) * 0.2f, newArea.y, newArea.width * 0.8f, newArea.height * 0.1f), voiceVolume * 100, 5, 0, 105) / 100;
 
@@ -449,7 +455,8 @@ public class MainMenu : MonoBehaviour
 			gPos.x = (newArea.width - newArea.width * 0.2f) * 0.25f;
 			GUI.Label(gPos, "Music volume:", lytSmallFont);
 			gPos.x = (newArea.width - newArea.width * 0.2f) * 0.75f;
-			musicVolume = float.Parse(GUI.TextField(gPos, Mathf.RoundToInt(musicVolume * 100).ToString())) / 100;
+			if (float.TryParse(GUI.TextField(gPos, Mathf.RoundToInt(musicVolume * 100).ToString()), out parsedValue))
+				musicVolume = parsedValue / 100;
 			newArea.y += newArea.height * 0.1f;
 			musicVolume = GUI.HorizontalScrollbar(new Rect((newArea.width - newArea.width * 0.8f) * 0.3f, newArea.y, newArea.width * 0.8f, newArea.height * 0.1f), musicVolume * 100, 5, 0, 105) / 100;
 

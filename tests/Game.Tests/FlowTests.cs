@@ -30,6 +30,7 @@ public class FlowTests : Scene
 		player.GetComponent<FpsController>().xyRotation = new Vector2(30, 0);
 		Host.Frames(2);
 		Assert.Equal(1, SavedObjects.Count);
+		Assert.Same(player, ReferenceManager.GetRefs("Player")[0]);
 		Assert.False(SavedObjects.List[0].activeSelf);
 		Assert.True(checkpoint == null);
 

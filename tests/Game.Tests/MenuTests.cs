@@ -49,6 +49,12 @@ public class MenuTests : Scene
 		Assert.Null(GameObject.Find("Lumos"));
 		LumosAnalytics.RecordEvent("Misc", "Anything", true);
 		Assert.Empty(LumosAnalytics.Recorded);
+
+		Consent("");
+		Host.LoadScene(1);
+		Host.Frame();
+		Assert.True(Shows("New game"));
+		Assert.Null(GameObject.Find("Lumos"));
 	}
 
 	[Fact]
@@ -109,6 +115,7 @@ public class MenuTests : Scene
 	[Fact]
 	public void PauseMenuStopsTimeAndSoundsAndItsOptionsIgnoreANonNumber()
 	{
+		Consent("1");
 		Host.LoadScene(3);
 		AudioSource effect = Add<SoundControl>("Hum").audio;
 		Host.Frame();
@@ -140,6 +147,18 @@ public class MenuTests : Scene
 		Host.Frame();
 		Assert.Equal("Menu", Application.loadedLevelName);
 		Assert.Equal(1f, Time.timeScale);
+
+		// The main menu's options after a level: its fields too keep the old value for a non-number.
+		Host.Frame();
+		Host.Click("Options");
+		Host.Frames(30);
+		field = Host.Screen.FindIndex(l => l.Contains("TextField \"12\""));
+		Host.Set(field, "abc");
+		Host.Set(field + 1, "14");
+		Host.Frame();
+		Host.Click("Apply");
+		Host.Frame();
+		Assert.Equal(14f, GameManager.MouseSpeed);
 	}
 
 	[Fact]

@@ -34,9 +34,12 @@ public class SettingsTests : Scene
 			"[Controls]", "3", "Forward 273", "Jump 32",
 			"[Screen]", "1024 768", "False", "120", "False", "True" });
 		AudioSource music = null, voice = null;
+		// The menu has set the same FOV already, and this level's player leaves playerCamera empty.
+		GameManager.FOV = 90;
 		Build(() =>
 		{
-			Add<GameManager>("GameManager");
+			Scenes.Level();
+			GameObject.Find("Player").GetComponent<FpsController>().playerCamera = null;
 			music = Add<SoundControl>("Music").audio;
 			music.GetComponent<SoundControl>().type = SoundControl.SoundType.Music;
 			voice = Add<SoundControl>("Voice").audio;
@@ -49,6 +52,7 @@ public class SettingsTests : Scene
 		Assert.Equal(KeyCode.Z, GameManager.ReturnKey("Absorb"));
 		Assert.Equal(1024, Screen.width);
 		Assert.Equal(90, GameManager.FOV);
+		Assert.Equal(90f, GameObject.Find("Gun").GetComponent<Camera>().fieldOfView);
 		Assert.False(GameManager.SubtitlesEnabled);
 		Assert.True(GameManager.VSync);
 		Assert.Equal(1, QualitySettings.vSyncCount);
