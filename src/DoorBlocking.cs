@@ -24,7 +24,7 @@ public class DoorBlocking : MonoBehaviour
 
     void OnTriggerEnter(Collider other)
     {
-        if (other.gameObject.layer == LayerMask.NameToLayer("MK"))
+        if (other.gameObject.layer == LayerMask.NameToLayer("MK") || other.gameObject.layer == LayerMask.NameToLayer("MKGrabbed"))
         {
             // The enum name is passed as a string, so "top", "A" and "B" must match the checks in
             // setDoorBlockage.
@@ -34,7 +34,7 @@ public class DoorBlocking : MonoBehaviour
 
     void OnTriggerExit(Collider other)
     {
-        if (other.gameObject.layer == LayerMask.NameToLayer("MK"))
+        if (other.gameObject.layer == LayerMask.NameToLayer("MK") || other.gameObject.layer == LayerMask.NameToLayer("MKGrabbed"))
         {
             parentDoorComponent.setDoorBlockage(WhatDoorIsThis.ToString());
         }

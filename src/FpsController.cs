@@ -267,8 +267,8 @@ public class FpsController : MonoBehaviour
         RaycastHit hit = new RaycastHit();
 
         Physics.SphereCast(transform.position, controller.radius, gravityDirection, out hit, 1.5f, Helper.LayermaskInverse("Player"));
-        // Parenting to a Platform makes the player ride it. The parent is only dropped once
-        // nothing lies within 1.5 below.
+        // Parenting to a Platform makes the player ride it. The parent is dropped once the ground
+        // within 1.5 below is no longer that platform.
         if (hit.transform != null && hit.transform.tag == "Platform")
         {
             if (transform.parent != hit.transform)
@@ -278,7 +278,7 @@ public class FpsController : MonoBehaviour
         {
             hit = GetRayHit(gravityDirection, 1.500f, Helper.LayermaskInverse("Player"));
 
-            if (transform.parent != null && hit.transform == null)
+            if (transform.parent != null && hit.transform != transform.parent)
                 transform.parent = null;
         }
     }

@@ -24,7 +24,9 @@ public class HandAnimationTest : MonoBehaviour
 
     void LateUpdate()
     {
-        hand.Play(animations[loopingAnimation]);
+        // The loop waits while a one-time clip plays.
+        if (loopingStopTimer <= 0)
+            hand.Play(animations[loopingAnimation]);
 
         if (animationTimer > 0)
         {
@@ -41,10 +43,9 @@ public class HandAnimationTest : MonoBehaviour
         if (playingAnimation >= 0)
         {
             animationTimer = hand.GetClip(animations[playingAnimation]).length;
-            // A one-time clip is blended over the loop, and the request is cleared in the same
-            // frame.
+            // A one-time clip is blended over the loop; the block below cross-fades to it and
+            // clears the request.
             hand.Blend(animations[playingAnimation]);
-            playingAnimation = -1;
         }
         
         if (playingAnimation >= 0)

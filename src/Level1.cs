@@ -436,6 +436,10 @@ public class Level1 : MonoBehaviour
 			// Forced off every frame so the later revisit trigger cannot be fired in this chamber.
 			triggers[8].gameObject.SetActive(false);
 
+			// Line 2 is asked for every frame until it plays, as line 1 may still be playing at
+			// trigger 1.
+			if(humanVoiceStep == 1) playDialogue(2);
+
 			if(triggers[2].activated && dbAnimStep == 2)
 			{
 				db.animation.Play("ChaseDrone 003");

@@ -158,6 +158,16 @@ public class MovingPlatform : MonoBehaviour
 
     void Move(Vector3 point) //This type of movement is unfriendly towards mk due to collision detection
     {
+        // A lift at its point stands still: its sound stops, and plays again when it next moves.
+        if (transform.localPosition == point)
+        {
+            if (isElevator && playingAudio)
+            {
+                audio.Stop();
+                playingAudio = false;
+            }
+            return;
+        }
         transform.localPosition = Vector3.MoveTowards(transform.localPosition, point, speed * Time.deltaTime);
 
         if (isElevator && !playingAudio)

@@ -110,7 +110,7 @@ public class Subtitle : MonoSingleton<Subtitle>
 					// The position entries scale the bottom-right anchor rather than give absolute
 					// coordinates.
 					GUI.Box(new Rect(pos.x * position[i].x, pos.y * position[i].y, size.x, size.y), string.Empty, styl);
-					GUI.DrawTexture(new Rect(iconPos.x * position[i].x, iconPos.y* position[i].y, size.x, size.y), position[i].Image, ScaleMode.ScaleToFit);
+					GUI.DrawTexture(new Rect(iconPos.x * position[i].x, iconPos.y* position[i].y, size.y, size.y), position[i].Image, ScaleMode.ScaleToFit);
 					GUI.Label(new Rect(pos.x * position[i].x + size.y/2f, pos.y* position[i].y, size.x - size.y/2f, size.y), Text[i].Text, txtStyle);
 				}
 			}

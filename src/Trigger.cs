@@ -130,7 +130,8 @@ public class Trigger : MonoBehaviour
             else if (other.gameObject.layer == LayerMask.NameToLayer("MK") ||
                      other.gameObject.layer == LayerMask.NameToLayer("MKGrabbed"))
             {
-                if (other.GetComponent<MKNode>().Colour > 0)
+                // An object that entered leaves whatever its colour is now.
+                if (other.GetComponent<MKNode>().Colour > 0 || pressureObjects.Contains(other.gameObject))
                 {
                     CheckPressure(other, EnterExit);
                 }

@@ -2179,9 +2179,8 @@ public class TutorialNarrative : MonoBehaviour
     //Control mechanics
     private void grabPlasma()
     {
-        // Drone B's beam alternates: it fires until plasmaTimer, then pauses 1 s, since an int
-        // Random.Range(1, 2) always gives 1. It then fires for 3 s for the same reason, while
-        // tutAssets[42] jitters by -1 or 0 on x and z.
+        // Drone B's beam alternates: it fires until plasmaTimer, then pauses 1 to 2 s, then fires
+        // for 3 to 4 s, while tutAssets[42] jitters by up to 1 either way on x and z.
         if (Time.time < plasmaTimer)
         {
             plasma[3].Emit = true;
@@ -2192,14 +2191,14 @@ public class TutorialNarrative : MonoBehaviour
             plasma[3].Emit = false;
             if (demoTimer == -1)
             {
-                demoTimer = Time.time + Random.Range(1, 2);
+                demoTimer = Time.time + Random.Range(1f, 2f);
                 plasmaTimer = -1;
             }
-            tutAssets[42].transform.localPosition = new Vector3(tutAssets[41].transform.localPosition.x + Random.Range(-1, 1), tutAssets[41].transform.localPosition.y, tutAssets[41].transform.localPosition.z + Random.Range(-1, 1));
+            tutAssets[42].transform.localPosition = new Vector3(tutAssets[41].transform.localPosition.x + Random.Range(-1f, 1f), tutAssets[41].transform.localPosition.y, tutAssets[41].transform.localPosition.z + Random.Range(-1f, 1f));
         }
         if (Time.time > demoTimer && plasmaTimer == -1)
         {
-            plasmaTimer = Time.time + Random.Range(3, 4);
+            plasmaTimer = Time.time + Random.Range(3f, 4f);
         }
     }
     /// <summary>

@@ -24,12 +24,12 @@ public class lightPulse : MonoBehaviour {
 			thisLight.range = Mathf.Lerp(thisLight.range,max, speed * Time.deltaTime);
 		else thisLight.range = Mathf.Lerp(thisLight.range,min, speed * Time.deltaTime);
 		
-		// Lerp only nears its goal, so these 10% margins let the range cross and flip direction; a
-		// min of zero or below may never be reached.
-		if (thisLight.range > (max-(max/10))){
+		// Lerp only nears its goal, so these margins of 10% of the range let it cross and flip
+		// direction.
+		if (thisLight.range > (max-((max-min)/10))){
 			direction = 1;
 		}
-		if (thisLight.range < (min+(min/10))){
+		if (thisLight.range < (min+((max-min)/10))){
 			direction = 0;
 		}
 	}

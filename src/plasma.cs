@@ -108,9 +108,9 @@ public class Plasma : MonoBehaviour {
         targetHit = new RaycastHit();
 		if (Emit && Time.timeScale > 0) {
 			if (!target) {
-				// The sphere cast only tests the player layer; the ray below then overwrites
-				// targetHit with whatever blocks the beam first.
-				if (Physics.SphereCast (transform.position, 0.3f, aimDirection.normalized, out targetHit, aimDirection.magnitude, Helper.Layermask ("Player"))) {	
+				// The sphere cast finds the first thing along the beam, and only a player hit first
+				// is damaged; the ray below then overwrites targetHit with whatever blocks the beam.
+				if (Physics.SphereCast (transform.position, 0.3f, aimDirection.normalized, out targetHit, aimDirection.magnitude)) {	
 					DamagePlayer (targetHit.transform.gameObject);
 				} 
 				// Uses aimMaxDist rather than the aim length, so the free beam always reaches full
@@ -118,7 +118,7 @@ public class Plasma : MonoBehaviour {
 				Physics.Raycast (transform.position, aimDirection, out targetHit, aimMaxDist);
 			} else {
 					
-				if (Physics.SphereCast (transform.position, 0.3f, ((target.transform.position - transform.position).normalized), out targetHit, (target.transform.position - transform.position).magnitude, Helper.Layermask ("Player"))) {	
+				if (Physics.SphereCast (transform.position, 0.3f, ((target.transform.position - transform.position).normalized), out targetHit, (target.transform.position - transform.position).magnitude)) {	
 					DamagePlayer (targetHit.transform.gameObject);
 				} 
 					
@@ -238,10 +238,10 @@ public class Plasma : MonoBehaviour {
     void BuildLines(Vector3 direction)
     {
         Vector3 lineDirection = direction.normalized;
-        // Without mainDotCalculation the main line takes outerLineDots, not mainLineDots.
+        // Without mainDotCalculation the main line takes mainLineDots, whatever the beam's length.
         mainLine = mainDotCalculation
             ? new Vector3[Mathf.RoundToInt(mainLineDots * direction.magnitude) + 2]
-            : new Vector3[outerLineDots + 2];
+            : new Vector3[mainLineDots + 2];
         mainLine[0] = transform.position;
         mainLine[mainLine.Length - 1] = transform.position + direction;
 

@@ -18,7 +18,7 @@ public class throwayahtzee : MonoBehaviour
                 int tries = TryThrow();
                 if (tries < min) { min = tries; }
                 if (tries > max) { max = tries; }
-                average = (average + tries) / 2;
+                average += (tries - average) / (x + 1);
                 x++;
             }
         }

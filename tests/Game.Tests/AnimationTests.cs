@@ -81,7 +81,9 @@ public class AnimationTests : Scene
 
 		Host.Click(2 * 3 + 2);
 		Host.Frames(2);
-		Assert.Contains("Shoot", tester.Played);
+		Assert.True(tester.IsPlaying("Shoot"));
+		Host.Frames(60);
+		Assert.True(tester.IsPlaying("Idle"));
 		Host.Click(3 * 3 + 1);
 		Host.Frames(2);
 		Assert.True(tester.IsPlaying("Drain"));

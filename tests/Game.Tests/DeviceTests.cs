@@ -51,7 +51,7 @@ public class DeviceTests : Scene
 		Near(new Vector3(-0.0078f, 0.0031f, 1), small.transform.FindChild("FloorPanel A").localPosition);
 
 		BoxCollider crate = Box("Crate", sliding.transform.position, Vector3.one * 0.5f);
-		crate.gameObject.layer = LayerMask.NameToLayer("MK");
+		crate.gameObject.layer = LayerMask.NameToLayer("MKGrabbed");
 		crate.gameObject.AddComponent<Rigidbody>();
 		Host.Frames(2);
 		simple.stateCounter = sliding.stateCounter = small.stateCounter = 0;
@@ -61,6 +61,9 @@ public class DeviceTests : Scene
 		Near(new Vector3(0, 0, 3), top.localPosition);
 		Near(Vector3.zero, sliding.transform.FindChild("Panel bottomA").localPosition);
 		Near(Vector3.zero, smallTop.localPosition);
+		crate.transform.position = new Vector3(0, 20, 0);
+		Host.Frames(150);
+		Near(Vector3.zero, top.localPosition);
 
 		door.prop = true;
 		for (int i = 0; i < 120; i++) { door.OpenDoor(); Host.Frame(); }
@@ -136,6 +139,7 @@ public class DeviceTests : Scene
 		});
 		Host.Frame();
 		Assert.Same(lift.transform, cube.transform.parent);
+		Assert.DoesNotContain("Lift: Obj_Elevator_Activation", Host.Sounds);
 		lift.stateCounter = shuttle.stateCounter = 1;
 		Host.Frames(60);
 		Near(new Vector3(0, 5, 0), lift.transform.localPosition);
@@ -149,6 +153,7 @@ public class DeviceTests : Scene
 		lift.stateCounter = 0;
 		Host.Frames(60);
 		Near(Vector3.zero, lift.transform.localPosition);
+		Assert.Equal(2, Host.Sounds.FindAll(s => s == "Lift: Obj_Elevator_Activation").Count);
 	}
 
 	[Fact]

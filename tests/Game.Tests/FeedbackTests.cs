@@ -91,7 +91,7 @@ public class FeedbackTests : Scene
 			light = new GameObject("Lamp").AddComponent<Light>();
 			light.range = 5;
 			lightPulse pulse = light.gameObject.AddComponent<lightPulse>();
-			pulse.min = 2;
+			pulse.min = 0;
 			pulse.max = 10;
 			hover = new GameObject("Terminal");
 			new GameObject("Screen Hover").transform.parent = hover.transform;
@@ -105,8 +105,10 @@ public class FeedbackTests : Scene
 		Host.Frames(20);
 		float high = light.range;
 		Host.Frames(20);
-		Assert.True(light.range < high);
+		float low = light.range;
+		Assert.True(low < high);
 		Host.Frames(20);
+		Assert.True(light.range > low);
 		Assert.Same(frames[1], screen.renderer.materials[1].GetTexture("_MainTex"));
 		Assert.True(hover.transform.FindChild("Screen Hover").localPosition.y > -0.02f);
 		Host.Frames(60);

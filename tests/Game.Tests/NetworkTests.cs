@@ -35,7 +35,7 @@ public class NetworkTests : Scene
 	[Fact]
 	public void TriggersSendTheirEventsToTheReceivers()
 	{
-		Trigger gate = null, lamp = null, button = null, pad = null;
+		Trigger gate = null, lamp = null, button = null, pad = null, beacon = null;
 		GameObject door = null, crate = null, player = null;
 		Build(() =>
 		{
@@ -51,6 +51,8 @@ public class NetworkTests : Scene
 				Event(EventNode.EventType.Switch, button), Event(EventNode.EventType.On, gate), Event(EventNode.EventType.Destroy, door.transform));
 			player = Body("Player", new Vector3(10, 5, 0), "Player");
 			player.tag = "Player";
+			beacon = Trigger("Beacon", global::Trigger.TriggerType.Receiver);
+			Volume("Field", new Vector3(20, 0, 0), global::Trigger.TriggerType.SensorField, Event(EventNode.EventType.Toggle, beacon));
 		});
 		GameObject cube = Body("Cube", new Vector3(0, 5, 0), "MK");
 		Host.Frame();
@@ -71,6 +73,18 @@ public class NetworkTests : Scene
 		Assert.False(crate.activeSelf);
 		Assert.Equal(1, gate.stateCounter);
 		Assert.True(door == null);
+
+		// A coloured cube drained inside the sensor field still leaves it.
+		MKNode coloured = Node("Coloured", new Vector3(20, 5, 0), MKNode.State.Shockwave);
+		coloured.gameObject.layer = LayerMask.NameToLayer("MK");
+		Host.Frame();
+		coloured.transform.position = new Vector3(20, 0, 0);
+		Host.Frames(2);
+		Assert.True(beacon.State);
+		coloured.state = MKNode.State.None;
+		coloured.transform.position = new Vector3(20, 5, 0);
+		Host.Frames(2);
+		Assert.False(beacon.State);
 	}
 
 	[Fact]

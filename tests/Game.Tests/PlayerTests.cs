@@ -85,9 +85,13 @@ public class PlayerTests : Scene
 		Host.Frame();
 		Assert.Equal(3f, player.transform.position.z, 2);
 
-		player.transform.position = new Vector3(0, 3, 20);
+		// Stepped off onto the floor, the player no longer rides the platform.
+		player.transform.position = new Vector3(0, 1, 20);
 		Host.Frames(2);
 		Assert.Null(player.transform.parent);
+		platform.transform.position += new Vector3(0, 0, 1);
+		Host.Frame();
+		Assert.Equal(20f, player.transform.position.z, 2);
 	}
 
 	[Fact]

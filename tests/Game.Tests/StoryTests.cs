@@ -78,6 +78,8 @@ public class StoryTests : Scene
 		AudioSource music = player.transform.FindChild("Main Camera/Music").audio;
 		Assert.Equal("Background Music 4 test", music.clip.name);
 		Assert.False(level.area[1].activeSelf);
+		// Line 1 is still playing when trigger 1 asks for line 2.
+		level.level1Human[1] = AudioClip.Blank("line 1", 2f);
 		Host.Frames(150);
 		Assert.Equal(0, level.humanVoiceStep);
 		Assert.Equal(0, level.subStep);

@@ -35,7 +35,7 @@ public class SubtitleTests : Scene
 		Subtitle.Show("Scanning", 3f, 0.2f, 0.2f, face, 1);
 		Host.Frames(20);
 		string portrait = Line("DrawTexture \"Drone face\"");
-		Assert.EndsWith("(81, 501, 1024, 94)", portrait);
+		Assert.EndsWith("(81, 501, 94, 94)", portrait);
 		Assert.Contains("\"Scanning\" (175, 501,", Line("Label"));
 
 		Subtitle.Hide(1);
