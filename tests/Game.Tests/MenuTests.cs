@@ -12,6 +12,19 @@ public class MenuTests : Scene
 	// The older menu draws two buttons with one text; the key configuration's is the later one.
 	static int Last(string text) { return Host.Screen.FindLastIndex(l => l.Contains("Button \"" + text + "\"")); }
 
+	/// <summary>Opens the options, types into the field that shows the mouse speed and drags its scrollbar, and applies.</summary>
+	static void ApplyMouseSpeed(string shown, string typed, string dragged)
+	{
+		Host.Click("Options");
+		Host.Frames(60);
+		int field = Host.Screen.FindIndex(l => l.Contains("TextField \"" + shown + "\""));
+		Host.Set(field, typed);
+		Host.Set(field + 1, dragged);
+		Host.Frame();
+		Host.Click("Apply");
+		Host.Frame();
+	}
+
 	[Fact]
 	public void LogoShowsTheCreditsAndGoesOnByKeyOrAfterFifteenSeconds()
 	{
@@ -126,14 +139,7 @@ public class MenuTests : Scene
 		Assert.Equal(0f, Time.timeScale);
 		Assert.False(effect.isPlaying);
 
-		Host.Click("Options");
-		Host.Frames(60);
-		int field = Host.Screen.FindIndex(l => l.Contains("TextField \"5\""));
-		Host.Set(field, "fast");
-		Host.Set(field + 1, "12");
-		Host.Frame();
-		Host.Click("Apply");
-		Host.Frame();
+		ApplyMouseSpeed("5", "fast", "12");
 		Assert.Equal(12f, GameManager.MouseSpeed);
 
 		Host.Click("Resume");
@@ -150,14 +156,7 @@ public class MenuTests : Scene
 
 		// The main menu's options after a level: its fields too keep the old value for a non-number.
 		Host.Frame();
-		Host.Click("Options");
-		Host.Frames(30);
-		field = Host.Screen.FindIndex(l => l.Contains("TextField \"12\""));
-		Host.Set(field, "abc");
-		Host.Set(field + 1, "14");
-		Host.Frame();
-		Host.Click("Apply");
-		Host.Frame();
+		ApplyMouseSpeed("12", "abc", "14");
 		Assert.Equal(14f, GameManager.MouseSpeed);
 	}
 
