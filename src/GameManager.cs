@@ -128,9 +128,10 @@ public class GameManager : MonoBehaviour
                 fov = value;
                 if (ReferenceManager.GetRef<GameObject>("Player") != null)
                 {
+                    Camera playerCamera = ReferenceManager.GetRef<GameObject>("Player").GetComponent<FpsController>().playerCamera;
                     // An empty playerCamera is filled later by FpsController.Start.
-                    if (ReferenceManager.GetRef<GameObject>("Player").GetComponent<FpsController>().playerCamera != null)
-                        ReferenceManager.GetRef<GameObject>("Player").GetComponent<FpsController>().playerCamera.fieldOfView = fov;
+                    if (playerCamera != null)
+                        playerCamera.fieldOfView = fov;
                     // Needs a child named "Gun" with its own Camera under the player, kept at the
                     // same FOV.
                     ReferenceManager.GetRef<GameObject>("Player").transform.Search("Gun").GetComponent<Camera>().fieldOfView = fov;
