@@ -80,7 +80,7 @@ static class ExtensionMethods
     }
 
     /// <summary>
-    /// Fisher-Yates shuffle that uses one byte from a cryptographic generator per step.
+    /// Fisher-Yates shuffle that uses four bytes from a cryptographic generator per step.
     /// </summary>
     public static void Shuffle<T>(this IList<T> list)
     {
@@ -88,16 +88,17 @@ static class ExtensionMethods
         int n = list.Count;
         while (n > 1)
         {
-            byte[] box = new byte[1];
+            byte[] box = new byte[4];
             do
                 provider.GetBytes(box);
-            while (!(box[0] < n * (System.Byte.MaxValue / n)));
-            int k = (box[0] % n);
+            while (!(System.BitConverter.ToUInt32(box, 0) < n * (System.UInt32.MaxValue / n)));
+            int k = (int)(System.BitConverter.ToUInt32(box, 0) % n);
             // The chosen element is swapped into the last unshuffled slot, which then stays fixed.
             n--;
             T value = list[k];
             list[k] = list[n];
             list[n] = value;
         }
+        provider.Dispose();
     }
 }

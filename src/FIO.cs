@@ -194,8 +194,12 @@ public static class FIO
         }
         finally
         {
-            outStream.Write(data, 0, data.Length);
-            outStream.Close();
+            // A failed open leaves no stream, and its exception goes on to the caller.
+            if (outStream != null)
+            {
+                outStream.Write(data, 0, data.Length);
+                outStream.Close();
+            }
         }
     }
 
@@ -212,10 +216,14 @@ public static class FIO
         }
         finally
         {
-            array = new byte[inStream.Length];
-            // The file length must fit in an int, because Convert.ToInt32 throws for larger
-            // values.
-            inStream.Read(array, 0, Convert.ToInt32(inStream.Length));
+            // A failed open leaves no stream, and its exception goes on to the caller.
+            if (inStream != null)
+            {
+                array = new byte[inStream.Length];
+                // The file length must fit in an int, because Convert.ToInt32 throws for larger
+                // values.
+                inStream.Read(array, 0, Convert.ToInt32(inStream.Length));
+            }
         }
         inStream.Close();
         return array;

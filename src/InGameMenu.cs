@@ -271,11 +271,12 @@ public class InGameMenu : MonoBehaviour
 				}
 			}
 			// The rebinding wait runs inside OnGUI, so Event.current.keyCode is the key of the
-			// event being handled. Mouse buttons are checked first because their events carry no
+			// event being handled; only a key or mouse event's pass is taken, as layout and repaint
+			// passes carry no key. Mouse buttons are checked first because their events carry no
 			// key code.
 			if (selectedKey >= 0)
 			{
-				if (Input.anyKeyDown)
+				if (Input.anyKeyDown && (Event.current.type == EventType.KeyDown || Event.current.type == EventType.MouseDown))
 				{
 					if (Input.GetMouseButtonDown(0))
 						newKeys[selectedKey].keyCode = KeyCode.Mouse0;

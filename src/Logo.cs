@@ -61,9 +61,9 @@ public class Logo : MonoBehaviour {
 		
 		
 		style.alignment = TextAnchor.MiddleCenter;
-		// timer/2 compares against an absolute time, so after a late start the prompt can appear
-		// at once. Blinks: visible for 0.9 s of every 1.5 s.
-		if(Time.time > timer/2 && Time.time % 1.5f > 0.6f){
+		// The prompt appears halfway between the start and the timer. Blinks: visible for 0.9 s
+		// of every 1.5 s.
+		if(Time.time > (startTime + timer)/2 && Time.time % 1.5f > 0.6f){
 			style.fontSize = Mathf.RoundToInt(Screen.width/45f);
 			GUI.Label(new Rect((Screen.width/3.2f),(Screen.height/2.3f),Screen.width /1,Screen.height/1),"Any key to continue...",style);
 		}

@@ -146,7 +146,7 @@ public class MainMenu : MonoBehaviour
 			GUI.skin = skin;
 			GUI.BeginGroup(window);
 
-			GUI.DrawTexture(window, extraImages[0]);
+			GUI.DrawTexture(inWindow, extraImages[0]);
 			GUI.BeginGroup(leftWindow);
 
 			Rect newArea = new Rect(0, 0, leftWindow.width, leftWindow.height);
@@ -336,9 +336,10 @@ public class MainMenu : MonoBehaviour
 				}
 			}
 
-			// Rebinding waits for the next press after a key button was clicked. Mouse buttons are
-			// tested first, because Event.current.keyCode has no value for them.
-			if (selectedKey >= 0 && Input.anyKeyDown)
+			// Rebinding waits for the next press after a key button was clicked, and takes it in the
+			// pass of its key or mouse event, not in a layout or repaint pass that carries no key.
+			// Mouse buttons are tested first, because Event.current.keyCode has no value for them.
+			if (selectedKey >= 0 && Input.anyKeyDown && (Event.current.type == EventType.KeyDown || Event.current.type == EventType.MouseDown))
 			{
 				if (Input.GetMouseButtonDown(0))
 				{

@@ -229,6 +229,9 @@ public class MenuGUIScript : MonoBehaviour {
 	/// </summary>
 	void setKey() {
 		Event e = Event.current;
+		// Only the pass of a key or mouse event carries its key or button.
+		if (e.type != EventType.KeyDown && e.type != EventType.MouseDown)
+			return;
 
 		//Intercept mouse clicks
 		if (Input.GetMouseButtonDown(0)) {

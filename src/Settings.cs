@@ -16,8 +16,8 @@ public static class Settings {
 		}
 		public override string ToString ()
 		{
-			// A single space separates name and value, so Load rejects names or values holding
-			// spaces.
+			// A single space separates name and value; Load splits at the first space, so values
+			// may hold spaces but names may not.
 			return Name + ' ' + Data;
 		}
 			
@@ -112,7 +112,8 @@ public static class Settings {
 				for(int j = 0; j < SettingList[i].Group.Count; j++) {
 					
 					if(SettingList[i].Group[j].Name == Name) {
-						SettingList[i].Group[j].Data = value;
+						if(overwrite)
+							SettingList[i].Group[j].Data = value;
 						return false;
 					}
 				}
@@ -133,8 +134,8 @@ public static class Settings {
 		List<string> FileToWrite = new List<string>();
 		
 		foreach(SettingGroup group in SettingList) {
-			// The group name is written as its own line; Load only treats it as a heading if it
-			// starts with '['.
+			// The group name is written as its own line; Load treats a line that starts with '['
+			// or holds no space as a heading.
 			FileToWrite.Add(group.Name);
 			foreach(Setting setting in group.Group) {
 				FileToWrite.Add(setting.ToString());
@@ -160,18 +161,18 @@ public static class Settings {
 			// Lines before any '[' heading go into "Default", which Add creates on first use.
 			string Category = "Default";
 			foreach(string line in file) {
-				if(line.Length > 0 && line[0] == '[') {
+				if(line.Length > 0 && (line[0] == '[' || line.IndexOf(' ') < 0)) {
 					Category = line;
-					// A heading line always adds a new group, so reloading or a repeated heading
-					// makes duplicates, and Get then finds the first.
-					SettingList.Add(new SettingGroup(line));
+					// A heading adds its group once, so reloading or a repeated heading reuses it.
+					if(GetGroup(line) == null)
+						SettingList.Add(new SettingGroup(line));
 					continue;
 				}
 
-				// Lines that do not split into exactly two parts, blanks included, are skipped.
-				string[] pair = line.Split(' ');
+				// A line splits at its first space into name and value; blank lines are skipped.
+				string[] pair = line.Split(new char[] {' '}, 2);
 				if(pair.Length == 2) {
-					Add(Category, pair[0], pair[1]);
+					Add(Category, pair[0], pair[1], true);
 				}
 			}
 		}

@@ -105,11 +105,22 @@ namespace UnityEngine
 		}
 	}
 
+	public enum EventType { MouseDown = 0, KeyDown = 4, Repaint = 7 }
+
 	public class Event
 	{
 		static readonly Event currentEvent = new Event();
-		// The key pressed this frame, and the mouse button pressed this frame.
+		// OnGUI runs once a frame here: its event is the key pressed this frame (KeyDown), else the
+		// mouse button pressed this frame (MouseDown), else Repaint.
 		public static Event current { get { return currentEvent; } }
+		public EventType type
+		{
+			get
+			{
+				if (Input.firstDown != KeyCode.None) return EventType.KeyDown;
+				return Input.anyKeyDown ? EventType.MouseDown : EventType.Repaint;
+			}
+		}
 		public KeyCode keyCode { get { return Input.firstDown; } }
 		public int button
 		{

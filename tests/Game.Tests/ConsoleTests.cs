@@ -30,16 +30,19 @@ public class ConsoleTests : Scene
 	{
 		Settings.Add("[Video]", "Fov", "70");
 		Settings.Set("[Video]", "Fov", "75");
+		Settings.Add("[Video]", "Fov", "80");
+		Settings.Add("Keys", "Jump", "Space bar");
 		Settings.Save();
 		string file = Path.Combine(DataPath, "Settings.ini");
-		Assert.Contains("[Video]", File.ReadAllLines(file));
+		Assert.Equal(new[] { "[Video]", "Fov 75", "Keys", "Jump Space bar" }, File.ReadAllLines(file));
 
-		File.WriteAllLines(file, new List<string>(File.ReadAllLines(file)) { "[Audio]", "Music 0.4", "not a pair" });
+		File.WriteAllLines(file, new List<string>(File.ReadAllLines(file)) { "[Audio]", "Music 0.4", "", "[Video]", "Fov 90" });
 		Assert.True(Settings.Load());
-		Assert.Equal("75", Settings.Get("[Video]", "Fov").Data);
+		Assert.True(Settings.Load());
+		Assert.Equal("90", Settings.Get("[Video]", "Fov").Data);
+		Assert.Equal("Space bar", Settings.Get("Keys", "Jump").Data);
 		Assert.Equal("0.4", Settings.Get("[Audio]", "Music").Data);
-		Assert.Single(Settings.GetGroup("[Audio]"));
-		Assert.Contains("\n[Audio]\nMusic 0.4\n", Settings.Display());
+		Assert.Equal("Settings:\n[Video]\nFov 90\nKeys\nJump Space bar\n[Audio]\nMusic 0.4\n", Settings.Display());
 	}
 
 	[Fact]

@@ -36,8 +36,13 @@ public class MenuTests : Scene
 		Host.Frames(2);
 		Assert.Equal("Menu", Application.loadedLevelName);
 
+		// Loaded again later in the session, the prompt still waits half of the 15 s.
 		Host.LoadScene(0);
-		Host.Frame();
+		for (int i = 0; i < 75; i++)
+		{
+			Host.Frame();
+			Assert.False(Shows("Any key to continue..."));
+		}
 		Host.Press(KeyCode.Space);
 		Host.Frame();
 		Assert.Equal("Menu", Application.loadedLevelName);
@@ -76,6 +81,7 @@ public class MenuTests : Scene
 		Consent("1");
 		Host.LoadScene(1);
 		Host.Frame();
+		Assert.EndsWith(" (0, 0, 1152, 648)", Host.Screen.Find(l => l.Contains("DrawTexture")));
 		Host.Click("New game");
 		Host.Frame();
 		Assert.Equal("Tutorial", Application.loadedLevelName);

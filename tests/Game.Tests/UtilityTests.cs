@@ -56,7 +56,7 @@ public class UtilityTests : Scene
 	}
 
 	[Fact]
-	public void AppendedLinesStartOnTheirOwnLine()
+	public void AppendedLinesStartOnTheirOwnLineAndAFailedOpenThrowsItsOwnError()
 	{
 		string path = System.IO.Path.Combine(DataPath, "lines.txt");
 		FIO.OverwriteFile(path, new[] { "a", "b" });
@@ -67,6 +67,22 @@ public class UtilityTests : Scene
 		io.OverwriteFile(path, new[] { "a", "b" });
 		io.AddToFile(path, new[] { "c" });
 		Assert.Equal(new[] { "a", "b", "c" }, io.ReadFile(path));
+
+		string missing = System.IO.Path.Combine(DataPath, "none", "bytes");
+		Assert.Throws<System.IO.DirectoryNotFoundException>(() => FIO.ByteArrToFile(missing, new byte[1]));
+		Assert.Throws<System.IO.DirectoryNotFoundException>(() => FIO.ByteArrFromFile(missing));
+		Assert.Throws<System.IO.DirectoryNotFoundException>(() => io.ByteArrToFile(missing, new byte[1]));
+		Assert.Throws<System.IO.DirectoryNotFoundException>(() => io.ByteArrFromFile(missing));
+	}
+
+	[Fact]
+	public void ShuffleKeepsEveryElementOfALongList()
+	{
+		System.Collections.Generic.List<int> list = new System.Collections.Generic.List<int>();
+		for (int i = 0; i < 300; i++) list.Add(i);
+		typeof(Helper).Assembly.GetType("ExtensionMethods").GetMethod("Shuffle").MakeGenericMethod(typeof(int)).Invoke(null, new object[] { list });
+		list.Sort();
+		for (int i = 0; i < 300; i++) Assert.Equal(i, list[i]);
 	}
 
 	[Fact]
