@@ -73,7 +73,9 @@ public sealed class Checkpoint : MonoBehaviour
 	/// </summary>
 	public static void Load()
 	{
-		// With no snapshot, the whole level is reloaded instead.
+		// Copies destroyed with the level they were saved in are dropped; with no snapshot left,
+		// the whole level is reloaded instead.
+		SavedObjects.List.RemoveAll(obj => obj == null);
 		if (SavedObjects.Count > 0)
 		{
 			// Destroy takes effect at the end of the frame, so old and restored objects both exist

@@ -19,8 +19,10 @@ public class DeviceScrambler : MonoBehaviour
 			{
 				RaycastHit hit;
 				// Aimed from the player toward the zone centre; the hit normal becomes the
-				// direction the loaded colour is thrown.
-				Physics.Raycast(other.transform.position, (transform.position - other.transform.position), out hit);
+				// direction the loaded colour is thrown. A miss, as from a player whose centre is
+				// already inside the zone, throws it from the zone centre toward the player.
+				if(!Physics.Raycast(other.transform.position, (transform.position - other.transform.position), out hit))
+					hit.normal = (other.transform.position - transform.position).normalized;
 				shooter.ReleaseColour(hit.normal);
 
 				// Absorbing stays blocked until the player leaves the zone.

@@ -161,6 +161,9 @@ public sealed class Drone : AI
 		if (state.AttackingPlayer)
 		{
 			RotateTowards(DirectionTo(player));
+			// The drone follows the player while it sees them.
+			desiredPosition = player.position;
+			desiredSpeed = maxSpeed;
 			
 			if (!CheckForPlayer())
 			{

@@ -75,7 +75,7 @@ public class FpsController : MonoBehaviour
                 if (FindObjectOfType(typeof(Camera)) != null)
                     playerCamera = (Camera)FindObjectOfType(typeof(Camera));
                 else
-                    playerCamera = new Camera();
+                    playerCamera = new GameObject("Camera").AddComponent<Camera>();
             }
             else playerCamera = (Camera)GetComponentInChildren(typeof(Camera));
             (playerCamera).transform.parent = transform;

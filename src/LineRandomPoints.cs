@@ -31,6 +31,10 @@ public class LineRandomPoints : MonoBehaviour {
 
     void GeneratePositions() {
 		Vector3 direction = target.position - this.transform.position ;
+		// The line follows both objects as they move.
+		startPosition = transform.position;
+		points[0] = startPosition;
+		points[points.Length - 1] = target.position;
 		
 		for (int i = 1; i < points.Length-1; i++) {
 

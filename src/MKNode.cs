@@ -136,9 +136,6 @@ public class MKNode : MonoBehaviour
 	{
 		//Set Material
 		renderer.material.color = StateToColour(state);
-		// Passing None as the previous state means a cube that starts as Smog plays the smog start
-		// clip. A cube that starts in any other state gets no disperse sound.
-		UpdateState(State.None);
 
 		// The first cycle starts at the full interval plus the delay, so a cube created in
 		// Shockwave state waits the whole cycle before its first buildup.
@@ -155,6 +152,11 @@ public class MKNode : MonoBehaviour
 		collisionSounds[0] = Resources.Load("Audio/Sounds/Monokrome/MK Cubes/Mk_Cube_CollisionWithSurface", typeof(AudioClip)) as AudioClip;
 		collisionSounds[1] = Resources.Load("Audio/Sounds/Monokrome/MK Cubes/Mk_Cubes_CollisionWhileHolding", typeof(AudioClip)) as AudioClip;
 		collisionSounds[2] = Resources.Load("Audio/Sounds/Monokrome/MK Cubes/Mk_Cubes_CollisionWithOtherCubes", typeof(AudioClip)) as AudioClip;
+
+		// Runs once the clips are loaded. Passing None as the previous state means a cube that
+		// starts as Smog plays the smog start clip. A cube that starts in any other state gets no
+		// disperse sound.
+		UpdateState(State.None);
 	}
 
 	void OnEnable()
@@ -206,7 +208,7 @@ public class MKNode : MonoBehaviour
 		{	
 			AudioClip soundToPlay = null;
 			
-			// While the cube is stuck, every contact uses the third clip. When it is not stuck,
+			// While the cube is stuck, every contact uses the holding clip. When it is not stuck,
 			// only untagged or MK-tagged objects make a sound.
 			if(!GetComponent<ConfigurableJoint>())
 			{
@@ -217,13 +219,13 @@ public class MKNode : MonoBehaviour
 					break;
 					
 					case "MK":
-						soundToPlay = collisionSounds[1];
+						soundToPlay = collisionSounds[2];
 					break;
 				}
 			}
 			else
 			{
-				soundToPlay = collisionSounds[2];
+				soundToPlay = collisionSounds[1];
 			}
 			
 			if(soundToPlay != null)

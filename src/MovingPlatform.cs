@@ -91,8 +91,10 @@ public class MovingPlatform : MonoBehaviour
                 return;
             }
         }
-        // Objects that were not tracked get no parent at all.
-        other.transform.parent = null;
+        // Objects that were not tracked but ride this platform get no parent at all; others keep
+        // theirs.
+        if (other.transform.parent == transform)
+            other.transform.parent = null;
     }
     #endregion
 

@@ -121,12 +121,13 @@ public class Pathfinder : MonoBehaviour
 		}
 		
 		// With nothing unexplored and no step back left, both lists reset and the walk restarts
-		// from the current node.
+		// from the current node; a node without links keeps the drone where it is.
 		Explored.Clear();
 		BackPath.Clear();
 		
 		// The call moves currentNode itself, and its position is returned below.
-		GetNextPatrolPath();
+		if (currentNode.availablePaths.Count > 0)
+			GetNextPatrolPath();
 
 		return currentNode.transform.position;
 	}

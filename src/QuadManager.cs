@@ -53,13 +53,14 @@ public struct QuadManager
     }
 
     /// <summary>
-    /// Copies objs[0] as the holder of the merged mesh, bakes every source mesh into world space,
-    /// then destroys all the source objects. There must be at least one element, and each must have
+    /// Copies objs[0] as the holder of the merged mesh, at the origin with no rotation or scale,
+    /// bakes every source mesh into world space, then destroys all the source objects. There must be at least one element, and each must have
     /// a MeshFilter.
     /// </summary>
     public static void CombineQuads(GameObject[] objs)
     {
-        GameObject combinedQuad = (GameObject)Object.Instantiate(objs[0], objs[0].transform.position, objs[0].transform.rotation);
+        GameObject combinedQuad = (GameObject)Object.Instantiate(objs[0], Vector3.zero, Quaternion.identity);
+        combinedQuad.transform.localScale = Vector3.one;
         combinedQuad.name = objs[0].name;
 
         var meshFilters = new MeshFilter[objs.Length];

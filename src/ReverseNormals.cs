@@ -41,9 +41,9 @@ public class ReverseNormals : MonoBehaviour {
 			}
 		}
 		
-		// Runs even when filter is null and needs a MeshCollider; it picks up the flipped mesh so
-		// collisions match.
-		GetComponent<MeshCollider>().sharedMesh = filter.mesh;
+		// A MeshCollider, where there is one, picks up the flipped mesh so collisions match.
+		if (GetComponent<MeshCollider>())
+			GetComponent<MeshCollider>().sharedMesh = filter.mesh;
 	}
 	#pragma warning restore
 }

@@ -161,15 +161,15 @@ public class TestingLabTable : MonoBehaviour
 			hatchStates[i] = 0;
 			animationTimer(i, 2f);
 		}
-		// Every station is checked on each call, and the node type is set again on every frame
-		// while its hatch stays closed and its timer has expired.
-		if(hatchStates[0] == 0 && Time.time > refillTimer[0]) {
+		// Only the station being refilled gets its node type, once its hatch is closed and its
+		// timer has expired.
+		if(i == 0 && hatchStates[0] == 0 && Time.time > refillTimer[0]) {
 			TableThings[0].GetComponent<MKNode>().state = MKNode.State.Smog;
 		}
-		if(hatchStates[1] == 0 && Time.time > refillTimer[1]) {
+		if(i == 1 && hatchStates[1] == 0 && Time.time > refillTimer[1]) {
 			TableThings[1].GetComponent<MKNode>().state = MKNode.State.Sticky;
 		}
-		if(hatchStates[2] == 0 && Time.time > refillTimer[2]) {
+		if(i == 2 && hatchStates[2] == 0 && Time.time > refillTimer[2]) {
 			TableThings[2].GetComponent<MKNode>().state = MKNode.State.Shockwave;
 		}
 		if(refillState[i] == 4 && Time.time > refillTimer[i]) {

@@ -128,7 +128,8 @@ public class Trigger : MonoBehaviour
                 CheckPressure(other, EnterExit);
             }
             else if (other.gameObject.layer == LayerMask.NameToLayer("MK") ||
-                     other.gameObject.layer == LayerMask.NameToLayer("MKGrabbed"))
+                     other.gameObject.layer == LayerMask.NameToLayer("MKGrabbed") ||
+                     other.gameObject.layer == LayerMask.NameToLayer("Projectile"))
             {
                 // An object that entered leaves whatever its colour is now.
                 if (other.GetComponent<MKNode>().Colour > 0 || pressureObjects.Contains(other.gameObject))
@@ -172,6 +173,12 @@ public class Trigger : MonoBehaviour
             if (pressureObjects.Contains(collision.gameObject))
             {
                 pressureObjects.Remove(collision.gameObject);
+            }
+            else
+            {
+                // An object that was not recorded, such as a second collider of one object,
+                // releases nothing.
+                return;
             }
             if (pressureObjects.Count == 0)
             {

@@ -221,7 +221,7 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Vector3 point { get; internal set; }
-		public Vector3 normal { get; internal set; }
+		public Vector3 normal { get; set; }
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
 		internal Collider collider;
 		internal float distance;

@@ -62,13 +62,17 @@ public class ColourTests : Scene
 	[Fact]
 	public void StickyLocksToWhatItTouchesAndSmogFloats()
 	{
-		MKNode sticky = null, smog = null;
+		MKNode sticky = null, smog = null, fog = null, knock = null;
 		Build(() =>
 		{
 			Box("Wall", new Vector3(10, 1, 0.9f), new Vector3(4, 4, 1));
 			sticky = Animated("Sticky", new Vector3(10, 1, 0), MKNode.State.Sticky);
 			smog = Animated("Smog", new Vector3(20, 1, 0), MKNode.State.None);
+			fog = Animated("Fog", new Vector3(30, 1, 0), MKNode.State.Smog);
+			knock = Animated("Knock", new Vector3(45, 1, 0), MKNode.State.None);
+			Animated("Other", new Vector3(40, 1, 0), MKNode.State.None).tag = "MK";
 		});
+		Assert.Equal("Mk_Sounds_YellowActive", fog.audio.clip.name);
 		Host.Frames(3);
 		ConfigurableJoint joint = sticky.GetComponent<ConfigurableJoint>();
 		Assert.Equal(ConfigurableJointMotion.Locked, joint.xMotion);
@@ -82,6 +86,12 @@ public class ColourTests : Scene
 		Assert.Equal(LayerMask.NameToLayer("MKSmog"), smog.gameObject.layer);
 		Assert.True(smog.particleEmitter.emit);
 		Assert.False(smog.renderer.enabled);
+
+		// A free cube knocking into another cube plays the cube-to-cube clip.
+		knock.transform.position = new Vector3(40.6f, 1, 0);
+		knock.rigidbody.velocity = new Vector3(5, 0, 0);
+		Host.Frames(20);
+		Assert.Contains("Knock: Mk_Cubes_CollisionWithOtherCubes", Host.Sounds);
 	}
 
 	[Fact]

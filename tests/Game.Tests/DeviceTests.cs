@@ -154,6 +154,16 @@ public class DeviceTests : Scene
 		Host.Frames(60);
 		Near(Vector3.zero, lift.transform.localPosition);
 		Assert.Equal(2, Host.Sounds.FindAll(s => s == "Lift: Obj_Elevator_Activation").Count);
+
+		// An object that the lift did not take keeps its own parent when it leaves.
+		Transform holder = new GameObject("Holder").transform;
+		Transform rider = Box("Rider", new Vector3(1.5f, 0.7f, 1.5f), Vector3.one * 0.5f).transform;
+		rider.gameObject.AddComponent<Rigidbody>();
+		rider.parent = holder;
+		Host.Frame();
+		rider.position = new Vector3(1.5f, 5, 1.5f);
+		Host.Frames(2);
+		Assert.Same(holder, rider.parent);
 	}
 
 	[Fact]

@@ -59,10 +59,15 @@ public class DroneTests : Scene
 		Assert.Same(c, Fly());
 		Assert.Same(b, Fly());
 		Assert.Same(a, Fly());
+
+		// A node left without links keeps the drone there.
+		a.GetPath().Clear();
+		Host.Frames(100);
+		Assert.Same(a, drone.GetComponent<Pathfinder>().currentNode);
 	}
 
 	[Fact]
-	public void DroneLoopsAndTurnsToFaceThePlayerInItsCone()
+	public void DroneLoopsAndTurnsToFollowThePlayerInItsCone()
 	{
 		Level(AI.PathType.Loop);
 		Host.Frame();
@@ -74,7 +79,9 @@ public class DroneTests : Scene
 		player.position = drone.transform.position + new Vector3(3, 0, 8);
 		Host.Frames(60);
 		Assert.True(Vector3.Angle(drone.transform.forward, player.position - drone.transform.position) < 2f);
+		Assert.True(Vector3.Angle(drone.rigidbody.velocity, player.position - drone.transform.position) < 2f);
 		player.position = drone.transform.position + new Vector3(0, 0, -20);
+		Host.Frames(60);
 		Assert.Same(b, Fly());
 	}
 }

@@ -48,6 +48,15 @@ public class FlowTests : Scene
 		Host.Frames(2);
 		Assert.True(restored == null);
 		Near(new Vector3(5, 1, 0), LivePlayer().transform.position);
+
+		// The copies go with their level; in the next one Reset reloads that level.
+		Host.LoadScene(4);
+		Host.Frames(2);
+		Host.Hold(KeyCode.L);
+		Host.Frames(2);
+		Host.Release(KeyCode.L);
+		Assert.Equal("Level 02", Application.loadedLevelName);
+		Assert.Empty(SavedObjects.List);
 	}
 
 	[Fact]
@@ -118,6 +127,13 @@ public class FlowTests : Scene
 		player.transform.position = new Vector3(0, 1, 0);
 		Host.Frames(2);
 		Assert.True(shooter.CanShoot);
+
+		// A player whose centre is already inside the zone: the colour goes from the zone toward them.
+		shooter.colourWeapon.Colour = (int)MKNode.State.Smog;
+		player.transform.position = new Vector3(9.5f, 1, 0);
+		Host.Frames(2);
+		blob = System.Array.Find((MKNode[])Object.FindObjectsOfType(typeof(MKNode)), m => m.isProjectile && m.Colour == (int)MKNode.State.Smog);
+		Assert.Equal(new Vector3(-1, 0, 0), blob.rigidbody.velocity);
 	}
 
 	[Fact]
@@ -237,6 +253,12 @@ public class FlowTests : Scene
 		Assert.Equal(Vector3.down, mesh.normals[0]);
 		Assert.Equal(new[] { 1, 0, 2 }, mesh.triangles);
 		Assert.Same(mesh, sphere.GetComponent<MeshCollider>().sharedMesh);
+		// Without a MeshCollider the mesh is flipped all the same.
+		Object.Destroy(sphere.GetComponent<MeshCollider>());
+		Host.Frame();
+		sphere.AddComponent<ReverseNormals>();
+		Host.Frame();
+		Assert.Equal(Vector3.up, mesh.normals[0]);
 
 		sparks.particleSystem.Finish();
 		Host.Frames(60);

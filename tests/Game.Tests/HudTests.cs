@@ -24,8 +24,9 @@ public class HudTests : Scene
 		QuadManager.CombineQuads(a, b);
 		Host.Frame();
 		Assert.True(a == null && b == null);
-		Mesh combined = GameObject.Find("A").GetComponent<MeshFilter>().mesh;
+		Transform holder = GameObject.Find("A").transform;
+		Mesh combined = holder.GetComponent<MeshFilter>().mesh;
 		Assert.Equal(8, combined.vertices.Length);
-		Near(new Vector3(3.5f, 0.5f, 0), combined.vertices[7]);
+		Near(new Vector3(3.5f, 0.5f, 0), holder.TransformPoint(combined.vertices[7]));
 	}
 }

@@ -48,6 +48,7 @@ public class LabTests : Scene
 		Assert.False(lab.closeSwitch[1]);
 		Assert.Equal(new[] { 0, 0, 1 }, lab.scramblerStates);
 		Assert.Equal(0, lab.cellStates[1]);
+		Assert.Equal(MKNode.State.None, lab.TableThings[1].GetComponent<MKNode>().state);
 		Assert.Equal(0.6434786f, lab.TableThings[1].transform.localPosition.y, 3);
 		Assert.Equal(0.4538f, lab.TableThings[7].transform.localPosition.y, 2);
 

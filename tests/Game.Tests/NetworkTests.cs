@@ -55,6 +55,8 @@ public class NetworkTests : Scene
 			Volume("Field", new Vector3(20, 0, 0), global::Trigger.TriggerType.SensorField, Event(EventNode.EventType.Toggle, beacon));
 		});
 		GameObject cube = Body("Cube", new Vector3(0, 5, 0), "MK");
+		// A second collider of the same cube releases the pad only once.
+		cube.AddComponent<BoxCollider>();
 		Host.Frame();
 
 		cube.transform.position = Vector3.zero;
@@ -83,6 +85,17 @@ public class NetworkTests : Scene
 		Assert.True(beacon.State);
 		coloured.state = MKNode.State.None;
 		coloured.transform.position = new Vector3(20, 5, 0);
+		Host.Frames(2);
+		Assert.False(beacon.State);
+
+		// A colour splat passing through the field.
+		MKNode splat = Node("Splat", new Vector3(20, 5, 0), MKNode.State.Sticky);
+		splat.gameObject.layer = LayerMask.NameToLayer("Projectile");
+		Host.Frame();
+		splat.transform.position = new Vector3(20, 0, 0);
+		Host.Frames(2);
+		Assert.True(beacon.State);
+		splat.transform.position = new Vector3(20, 5, 0);
 		Host.Frames(2);
 		Assert.False(beacon.State);
 	}

@@ -70,6 +70,21 @@ public class PlayerTests : Scene
 		Assert.NotEqual(new Vector3(0, 0.45f, 0), controller.playerCamera.transform.localPosition);
 		Host.Frames(10);
 		Assert.Equal(new Vector3(0, 0.45f, 0), controller.playerCamera.transform.localPosition);
+
+		// A player in a scene with no camera at all gets a camera of its own.
+		Host.LoadScene(0);
+		FpsController bare = null;
+		Build(() =>
+		{
+			GameObject rig = new GameObject("Bare");
+			rig.AddComponent<CharacterController>();
+			new GameObject("Footstep").AddComponent<AudioSource>().transform.parent = rig.transform;
+			bare = rig.AddComponent<FpsController>();
+			rig.AddComponent<Animation>();
+			bare.hand = rig.AddComponent<HandAnimator>();
+		});
+		Host.Frame();
+		Assert.Same(bare.transform, bare.playerCamera.transform.parent);
 	}
 
 	[Fact]
