@@ -403,7 +403,8 @@ public class Level1 : MonoBehaviour
 				Subtitle.Show(STDrone[subStep], level1Human[1].length, 0);
 			}
 
-			if(triggers[1].activated && dbAnimStep == 1)
+			// Waits for line 1, which starts once the chase has ended.
+			if(triggers[1].activated && dbAnimStep == 1 && humanVoiceStep == 1)
 			{
 				// The source is swapped before playing so the line comes from the next chamber's
 				// speaker.
@@ -444,12 +445,16 @@ public class Level1 : MonoBehaviour
 			{
 				db.animation.Play("ChaseDrone 003");
 				// A half second delay before the B1 line; playDialogue also waits until Time.time
-				// passes this value.
-				humanDiagTimer = Time.time + 0.5f;
+				// passes this value. A line still playing keeps its own end, so the next line
+				// follows it.
+				if(Time.time > humanDiagTimer)
+					humanDiagTimer = Time.time + 0.5f;
 				dbAnimStep = 3;
 				humanSource = diagSource[2].GetComponent<AudioSource>();
 			}
-			if(dbAnimStep == 3 && Time.time > humanDiagTimer)
+			// Still asked for once the drone has gone on to its next animation, as line 2 may
+			// still be playing.
+			if(dbAnimStep >= 3 && Time.time > humanDiagTimer)
 			{
 				playDialogue(3);
 			}
@@ -638,9 +643,9 @@ public class Level1 : MonoBehaviour
 			{
 				lv1Assets[8].renderer.materials[1].SetTexture("_MainTex", keyMachineImages[2]);
 
-				// Lerping with deltaTime as t eases the arm toward the stored rotation frame by
+				// Lerping with deltaTime as t eases the arm toward the stored local rotation frame by
 				// frame without ever fully reaching it.
-				lv1Assets[7].transform.rotation = Quaternion.Lerp(lv1Assets[7].transform.rotation, elevatorArm[1], Time.deltaTime);
+				lv1Assets[7].transform.localRotation = Quaternion.Lerp(lv1Assets[7].transform.localRotation, elevatorArm[1], Time.deltaTime);
 			}
 
 			if(smashedGlass < 3)

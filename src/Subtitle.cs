@@ -96,14 +96,13 @@ public class Subtitle : MonoSingleton<Subtitle>
 					{
 						GUI.color = new Color(styl.normal.textColor.r, styl.normal.textColor.g, styl.normal.textColor.b, (Text[i].Length - (Text[i].Duration - Time.time)) / position[i].FadeIn);
 					}
-					else if(Time.time > ( (Text[i].Duration - Text[i].Length) + 0.5f) && Time.time < (Text[i].Duration - position[i].FadeOut))
+					else if(Time.time >= ( (Text[i].Duration - Text[i].Length) + position[i].FadeIn) && Time.time < (Text[i].Duration - position[i].FadeOut))
 					{
 						GUI.color = new Color(styl.normal.textColor.r, styl.normal.textColor.g, styl.normal.textColor.b, 1);
 					}
 					else
 					{
-						// Alpha drops toward 0 over the last FadeOut seconds, so a zero FadeOut
-						// gives infinite alpha.
+						// Alpha drops toward 0 over the last FadeOut seconds.
 						GUI.color = new Color(styl.normal.textColor.r, styl.normal.textColor.g, styl.normal.textColor.b, (Text[i].Duration - Time.time) / position[i].FadeOut);
 					}
 					

@@ -1623,7 +1623,9 @@ public class TutorialNarrative : MonoBehaviour
             foreach (Plasma eventSc in eventPlasma)
             {
                 eventSc.Emit = true; 
-                eventSc.gameObject.transform.FindChild("Audio").GetComponent<AudioSource>().Play();
+                // Started once, so the sound plays through the window.
+                if (!eventSc.gameObject.transform.FindChild("Audio").GetComponent<AudioSource>().isPlaying)
+                    eventSc.gameObject.transform.FindChild("Audio").GetComponent<AudioSource>().Play();
             }
         }
         if (humanVoiceStep == 13 && Time.time > humanDiagTimer + 0.3f && Time.time < humanDiagTimer + 0.5f)

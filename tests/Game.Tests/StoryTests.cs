@@ -67,6 +67,8 @@ public class StoryTests : Scene
 			level.diagSource = Things("Speaker", 6);
 			level.triggerObjs = latches;
 			level.lv1Assets = Things("Asset", 12);
+			level.lv1Assets[7].transform.parent = new GameObject("Arm mount").transform;
+			level.lv1Assets[7].transform.parent.rotation = Quaternion.Euler(90, 0, 0);
 			level.lv1Assets[0] = Door("Area A door").gameObject;
 			level.lv1Assets[10] = Door("Ambush door").gameObject;
 			level.lv1Assets[0].GetComponent<DoorSimple>().reversed = level.lv1Assets[10].GetComponent<DoorSimple>().reversed = true;
@@ -78,8 +80,9 @@ public class StoryTests : Scene
 		AudioSource music = player.transform.FindChild("Main Camera/Music").audio;
 		Assert.Equal("Background Music 4 test", music.clip.name);
 		Assert.False(level.area[1].activeSelf);
-		// Line 1 is still playing when trigger 1 asks for line 2.
+		// Line 1 is still playing when trigger 1 asks for line 2, and line 2 when trigger 2 comes.
 		level.level1Human[1] = AudioClip.Blank("line 1", 2f);
+		level.level1Human[2] = AudioClip.Blank("line 2", 3f);
 		Host.Frames(150);
 		Assert.Equal(0, level.humanVoiceStep);
 		Assert.Equal(0, level.subStep);
@@ -89,16 +92,20 @@ public class StoryTests : Scene
 		Enter(latches[0]);
 		Assert.Equal(new[] { "ChaseDrone 001" }, level.db.animation.Played.ToArray());
 		Assert.False(level.lv1Assets[1].activeSelf);
-		Host.Frames(60);
-		Assert.False(level.lv1Assets[0].GetComponent<DoorSimple>().reversed);
-		Assert.Equal(1, level.humanVoiceStep);
-
+		// Trigger 1 before the chase has ended waits for line 1.
 		Enter(latches[1]);
+		Assert.Equal(0, level.narrativeStep);
+		Host.Frames(60);
+		Assert.Equal(1, level.humanVoiceStep);
 		Assert.Equal(1, level.narrativeStep);
 		Assert.True(level.area[1].activeSelf);
 		Assert.False(level.area[0].activeSelf);
+		Host.Frames(100);
+		Assert.Equal(2, level.humanVoiceStep);
 		Enter(latches[2]);
 		Host.Frames(60);
+		Assert.Equal(2, level.humanVoiceStep);
+		Host.Frames(100);
 		Assert.Equal(3, level.humanVoiceStep);
 		Assert.Contains("ChaseDrone 004", level.db.animation.Played);
 		Enter(latches[9]);
@@ -131,6 +138,8 @@ public class StoryTests : Scene
 		level.lv1Assets[8].GetComponent<Trigger>().stateCounter = 1;
 		Host.Frame();
 		Assert.Same(keyImages[2], level.lv1Assets[8].renderer.materials[1].GetTexture("_MainTex"));
+		Host.Frames(400);
+		Assert.True(Vector3.Angle(Vector3.up, level.lv1Assets[7].transform.localRotation * Vector3.up) < 2f);
 	}
 
 	[Fact]

@@ -26,6 +26,11 @@ public class SubtitleTests : Scene
 		Assert.Equal(0.4f, GUI.color.a, 1);
 		Host.Frames(15);
 		Assert.Null(Line("Label"));
+
+		// Without fades the text is shown whole from its first frame.
+		Subtitle.Show("Cut", 2f, 0f, 0f, 0);
+		Host.Frame();
+		Assert.Equal(1f, GUI.color.a);
 	}
 
 	[Fact]
