@@ -643,8 +643,8 @@ public class Level1 : MonoBehaviour
 			{
 				lv1Assets[8].renderer.materials[1].SetTexture("_MainTex", keyMachineImages[2]);
 
-				// Lerping with deltaTime as t eases the arm toward the stored local rotation frame by
-				// frame without ever fully reaching it.
+				// Lerping with deltaTime as t eases the arm toward the stored local rotation, frame
+				// by frame, without ever fully reaching it.
 				lv1Assets[7].transform.localRotation = Quaternion.Lerp(lv1Assets[7].transform.localRotation, elevatorArm[1], Time.deltaTime);
 			}
 

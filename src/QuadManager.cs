@@ -54,8 +54,8 @@ public struct QuadManager
 
     /// <summary>
     /// Copies objs[0] as the holder of the merged mesh, at the origin with no rotation or scale,
-    /// bakes every source mesh into world space, then destroys all the source objects. There must be at least one element, and each must have
-    /// a MeshFilter.
+    /// bakes every source mesh into world space, then destroys all the source objects. There must
+    /// be at least one element, and each must have a MeshFilter.
     /// </summary>
     public static void CombineQuads(GameObject[] objs)
     {

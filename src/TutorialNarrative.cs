@@ -1624,8 +1624,9 @@ public class TutorialNarrative : MonoBehaviour
             {
                 eventSc.Emit = true; 
                 // Started once, so the sound plays through the window.
-                if (!eventSc.gameObject.transform.FindChild("Audio").GetComponent<AudioSource>().isPlaying)
-                    eventSc.gameObject.transform.FindChild("Audio").GetComponent<AudioSource>().Play();
+                AudioSource eventAudio = eventSc.gameObject.transform.FindChild("Audio").GetComponent<AudioSource>();
+                if (!eventAudio.isPlaying)
+                    eventAudio.Play();
             }
         }
         if (humanVoiceStep == 13 && Time.time > humanDiagTimer + 0.3f && Time.time < humanDiagTimer + 0.5f)
