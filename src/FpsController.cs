@@ -438,9 +438,9 @@ public class FpsController : MonoBehaviour
     {
         return GetRayHit(range, -1);
     }
-    RaycastHit GetRayHit(float range, int ignoreLayer)
+    RaycastHit GetRayHit(float range, int layerMask)
     {
-        return GetRayHit(Vector3.forward, range, ignoreLayer);
+        return GetRayHit(Vector3.forward, range, layerMask);
     }
     RaycastHit GetRayHit(Vector3 direction, float range)
     {
@@ -450,10 +450,10 @@ public class FpsController : MonoBehaviour
     /// Origin is the player's position; a miss returns a default hit whose transform is null, which
     /// callers test.
     /// </summary>
-    RaycastHit GetRayHit(Vector3 direction, float range, int ignoreLayer)
+    RaycastHit GetRayHit(Vector3 direction, float range, int layerMask)
     {
         RaycastHit hit;
-        Physics.Raycast(transform.position, direction, out hit, range, ignoreLayer);
+        Physics.Raycast(transform.position, direction, out hit, range, layerMask);
         return hit;
     }
     #endregion

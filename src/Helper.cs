@@ -66,14 +66,14 @@ public struct Helper {
 		return ~Layermask(layers);
 	}
 
-	public static bool LayerNotInLayer(string[] inLayer, int layer) {
-		return LayerNotInLayer(Layermask(inLayer), layer);
+	public static bool LayerInLayer(string[] inLayer, int layer) {
+		return LayerInLayer(Layermask(inLayer), layer);
 	}
 
 	/// <summary>
 	/// Returns true when the layer bit is set in the mask, e.g. mask 40 with layer 5 gives true.
 	/// </summary>
-	public static bool LayerNotInLayer(int inLayer, int layer) {
+	public static bool LayerInLayer(int inLayer, int layer) {
 		return (inLayer & (1 << layer)) != 0;
 	}
 

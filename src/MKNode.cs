@@ -182,7 +182,7 @@ public class MKNode : MonoBehaviour
 		//tag check, changed so any area with collisions off of the magenta, ie doesnt prevent magenta locking when in a draggable area
 		if(canMove && !isProp && state == State.Sticky && rigidbody && !GetComponent<SpringJoint>() && !GetComponent<ConfigurableJoint>() && 
 			collision.gameObject.tag != "Bullet" && collision.gameObject.tag !="Player" && collision.gameObject.tag != "MK" && 
-			Helper.LayerNotInLayer(LayerMask.NameToLayer("BarrierMK"), collision.gameObject.layer) &&
+			Helper.LayerInLayer(LayerMask.NameToLayer("BarrierMK"), collision.gameObject.layer) &&
 			collision.contacts.Length > 0)
 		{
 			CreateJoint(collision.contacts[0].point, collision.transform);

@@ -508,12 +508,12 @@ public class ShootControl : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Despite its name, ignoreLayer is passed as the raycast's layer mask; -1 hits every layer.
+	/// A layerMask of -1 hits every layer.
 	/// With no hit the returned transform is null.
 	/// </summary>
-	private RaycastHit GetRayHit(float range, int ignoreLayer){
+	private RaycastHit GetRayHit(float range, int layerMask){
 		RaycastHit hit;
-		Physics.Raycast(transform.position, transform.forward, out hit, range, ignoreLayer);
+		Physics.Raycast(transform.position, transform.forward, out hit, range, layerMask);
 		
 		return hit;
 	}

@@ -5,15 +5,14 @@ public class Subtitle : MonoSingleton<Subtitle>
 	private struct Subs
 	{
 		public string Text;
-		public float Duration;
+		public float EndTime;
 		public float Length;
 		
 		public Subs(string text, float duration)
 		{
 			this.Text = text;
-			// Duration is the absolute end time and Length the span, so the start time is Duration
-			// minus Length.
-			this.Duration = Time.time + duration;
+			// Length is the span, so the start time is EndTime minus Length.
+			this.EndTime = Time.time + duration;
 			this.Length = duration;
 		}
 	}
@@ -88,22 +87,22 @@ public class Subtitle : MonoSingleton<Subtitle>
 			
 			for(int i = 0; i < Text.Length; i++)
 			{
-				if(Time.time < Text[i].Duration)
+				if(Time.time < Text[i].EndTime)
 				{
 					// Alpha climbs from 0 to 1 across FadeIn; with FadeIn 1, at half a second in
 					// alpha is 0.5.
-					if(Time.time < (Text[i].Duration - Text[i].Length)+ position[i].FadeIn)
+					if(Time.time < (Text[i].EndTime - Text[i].Length)+ position[i].FadeIn)
 					{
-						GUI.color = new Color(styl.normal.textColor.r, styl.normal.textColor.g, styl.normal.textColor.b, (Text[i].Length - (Text[i].Duration - Time.time)) / position[i].FadeIn);
+						GUI.color = new Color(styl.normal.textColor.r, styl.normal.textColor.g, styl.normal.textColor.b, (Text[i].Length - (Text[i].EndTime - Time.time)) / position[i].FadeIn);
 					}
-					else if(Time.time >= ( (Text[i].Duration - Text[i].Length) + position[i].FadeIn) && Time.time < (Text[i].Duration - position[i].FadeOut))
+					else if(Time.time >= ( (Text[i].EndTime - Text[i].Length) + position[i].FadeIn) && Time.time < (Text[i].EndTime - position[i].FadeOut))
 					{
 						GUI.color = new Color(styl.normal.textColor.r, styl.normal.textColor.g, styl.normal.textColor.b, 1);
 					}
 					else
 					{
 						// Alpha drops toward 0 over the last FadeOut seconds.
-						GUI.color = new Color(styl.normal.textColor.r, styl.normal.textColor.g, styl.normal.textColor.b, (Text[i].Duration - Time.time) / position[i].FadeOut);
+						GUI.color = new Color(styl.normal.textColor.r, styl.normal.textColor.g, styl.normal.textColor.b, (Text[i].EndTime - Time.time) / position[i].FadeOut);
 					}
 					
 					// The position entries scale the bottom-right anchor rather than give absolute
