@@ -48,15 +48,15 @@ internal static class Cryptor
         // DecryptByte must request them in the same order and sizes.
         rijndael.Key = pwdBytesProv.GetBytes(32);
         rijndael.IV = pwdBytesProv.GetBytes(16);
-        MemoryStream encryptioBuffer = new MemoryStream();
+        MemoryStream encryptionBuffer = new MemoryStream();
 
-        CryptoStream encryptor = new CryptoStream(encryptioBuffer, rijndael.CreateEncryptor(), CryptoStreamMode.Write);
+        CryptoStream encryptor = new CryptoStream(encryptionBuffer, rijndael.CreateEncryptor(), CryptoStreamMode.Write);
         encryptor.Write(plain, 0, plain.Length);
         // Closing writes the final padded block. The buffer is complete only after this point, and
         // ToArray still works on the closed MemoryStream.
         encryptor.Close();
 
-        return encryptioBuffer.ToArray();
+        return encryptionBuffer.ToArray();
     }
 
     /// <summary>

@@ -445,7 +445,7 @@ public class Res
     /// <summary>
     /// Expects "width height" split by one space, the form ToString writes.
     /// </summary>
-    public Res(string resoltuion) { Width = int.Parse(resoltuion.Split(' ')[0]); Height = int.Parse(resoltuion.Split(' ')[1]); }
+    public Res(string resolution) { Width = int.Parse(resolution.Split(' ')[0]); Height = int.Parse(resolution.Split(' ')[1]); }
 
     public Resolution toResolution { get { return new Resolution() { width = Width, height = Height }; } }
     public int width { get { return Width; } }

@@ -44,7 +44,7 @@ public class HandAnimator : MonoBehaviour
         // playing.
         if (idleTime > IdleTimer && !hand.isPlaying)
         {
-            PlayAnimaiton((Random.value > 0.5f) ? Clips.Idle1 : Clips.Idle2);
+            PlayAnimation((Random.value > 0.5f) ? Clips.Idle1 : Clips.Idle2);
             idleTime = 0;
         }
         else
@@ -69,7 +69,7 @@ public class HandAnimator : MonoBehaviour
         }
     }
 
-    public void PlayAnimaiton(Clips clip)
+    public void PlayAnimation(Clips clip)
     {
         hand.Blend(clips[(int)clip]);
     }

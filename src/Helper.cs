@@ -143,7 +143,7 @@ public struct Helper {
 		return laser;
 	}
 
-	public static ParticleEmitter BuildLecagyParticleSystem(string name, Material texture, Transform parent) {
+	public static ParticleEmitter BuildLegacyParticleSystem(string name, Material texture, Transform parent) {
 		GameObject PARTICLE = new GameObject(name);
 		PARTICLE.transform.parent = parent;
 

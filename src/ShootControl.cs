@@ -167,7 +167,7 @@ public class ShootControl : MonoBehaviour
 						colourWeapon.Colour = (int)MKNode.State.None;
 					}
 					
-					hand.PlayAnimaiton(HandAnimator.Clips.Shoot);
+					hand.PlayAnimation(HandAnimator.Clips.Shoot);
 					
 					if(shootParticles.Length != 0)
 					{
@@ -252,7 +252,7 @@ public class ShootControl : MonoBehaviour
 					audio.PlayOneShot(drainTypeSound[drained - 1]);
 
 
-					hand.PlayAnimaiton(HandAnimator.Clips.Drain);
+					hand.PlayAnimation(HandAnimator.Clips.Drain);
 
 					if(drainParticles)
 					{
@@ -264,12 +264,12 @@ public class ShootControl : MonoBehaviour
 				}
 				else
 				{
-					hand.PlayAnimaiton(HandAnimator.Clips.DrainFail);
+					hand.PlayAnimation(HandAnimator.Clips.DrainFail);
 				}
 			}
 			else
 			{
-				hand.PlayAnimaiton(HandAnimator.Clips.DrainFail);
+				hand.PlayAnimation(HandAnimator.Clips.DrainFail);
 			}
 		}
 
@@ -347,7 +347,7 @@ public class ShootControl : MonoBehaviour
 									joint.connectedBody = hPos.rigidbody;
 									grabbed = true;
 
-									hand.PlayAnimaiton(HandAnimator.Clips.Grab);
+									hand.PlayAnimation(HandAnimator.Clips.Grab);
 									grabParticles.Emit(1);
 									
 

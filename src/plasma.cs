@@ -95,8 +95,8 @@ public class Plasma : MonoBehaviour {
 
     void Start()
     {
-        mainLineRenderer = Helper.BuildLecagyParticleSystem("mainLine", mainLineTexture, transform);
-        outerLineRenderer = Helper.BuildLecagyParticleSystem("outerLine", outerLineTexture, transform);
+        mainLineRenderer = Helper.BuildLegacyParticleSystem("mainLine", mainLineTexture, transform);
+        outerLineRenderer = Helper.BuildLegacyParticleSystem("outerLine", outerLineTexture, transform);
         if (hitEffectParticles != null)
             hitEffectParticles.enableEmission = false;
         trig = GetComponent<Trigger>();

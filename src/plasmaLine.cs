@@ -51,7 +51,7 @@ public class PlasmaLine  {
     public void Init(Transform parent)
     {
         // Init must run before RenderLine, which uses emitter and animator.
-        emitter = Helper.BuildLecagyParticleSystem("particleEmitter", lineTexture, parent);
+        emitter = Helper.BuildLegacyParticleSystem("particleEmitter", lineTexture, parent);
 		animator = emitter.GetComponent<ParticleAnimator>();
     }
 

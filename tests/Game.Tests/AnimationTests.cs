@@ -74,7 +74,7 @@ public class AnimationTests : Scene
 		hand.Moving = false;
 		Host.Frame();
 		Assert.True(clips.IsPlaying("Idle"));
-		hand.PlayAnimaiton(HandAnimator.Clips.Grab);
+		hand.PlayAnimation(HandAnimator.Clips.Grab);
 		Assert.True(clips.IsPlaying("Grab"));
 		Host.Frames(80);
 		Assert.True(clips.IsPlaying("Idle1") || clips.IsPlaying("Idle2"));
