@@ -16,7 +16,7 @@ public class MKNode : MonoBehaviour
 	/// divided by shkwaveMaxDist, so the input stays in 0..1 for anything closer than the max
 	/// distance.
 	/// </summary>
-	public AnimationCurve shkwaveMagnitude = new AnimationCurve(new Keyframe(0f, 1f, 0f, 0f), new Keyframe(1f, 0f, -3.1415927f, 0f));
+	public AnimationCurve shkwaveMagnitude = new AnimationCurve(new Keyframe(0f, 1f, 0f, 0f), new Keyframe(1f, 0f, -Mathf.PI, 0f));
 
 	private AudioClip[] shockwaveSounds = new AudioClip[2];
 	//Sound attempt

@@ -496,7 +496,7 @@ public class ShootControl : MonoBehaviour
 	{
 			// Called from outside, for example by a scrambler zone, to dump the loaded colour as a
 			// projectile.
-			if(colourWeapon.Colour > 0){
+			if(colourWeapon.Colour > (int)MKNode.State.None){
 				CreateProjectile(colourWeapon.transform.position, direction, colourWeapon.Colour);
 				colourWeapon.Colour = (int)MKNode.State.None;
 				

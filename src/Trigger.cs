@@ -90,8 +90,8 @@ public class Trigger : MonoBehaviour
                      other.gameObject.layer == LayerMask.NameToLayer("MKGrabbed") ||
                      other.gameObject.layer == LayerMask.NameToLayer("Projectile"))
             {
-                // Colour 0 MK nodes don't activate sensor fields.
-                if (other.GetComponent<MKNode>().Colour > 0)
+                // MK nodes of colour None don't activate sensor fields.
+                if (other.GetComponent<MKNode>().Colour > (int)MKNode.State.None)
                 {
                     CheckPressure(other, true);
                 }
@@ -132,7 +132,7 @@ public class Trigger : MonoBehaviour
                      other.gameObject.layer == LayerMask.NameToLayer("Projectile"))
             {
                 // An object that entered leaves whatever its colour is now.
-                if (other.GetComponent<MKNode>().Colour > 0 || pressureObjects.Contains(other.gameObject))
+                if (other.GetComponent<MKNode>().Colour > (int)MKNode.State.None || pressureObjects.Contains(other.gameObject))
                 {
                     CheckPressure(other, EnterExit);
                 }
