@@ -20,15 +20,12 @@ internal static class Cryptor
 
     private static byte[] ConvertByte(string str)
     {
-        byte[] strByte = new byte[str.Length];
-        strByte = Encoding.UTF8.GetBytes(str);
-        return strByte;
+        return Encoding.UTF8.GetBytes(str);
     }
 
     private static string ConvertByte(byte[] b)
     {
-        string str =Encoding.UTF8.GetString(b);
-        return str;
+        return Encoding.UTF8.GetString(b);
     }
 
     /// <summary>

@@ -137,11 +137,11 @@ public class FloatingStairSpine : MonoBehaviour
 		{
 			// The target alternates each half second. With bounce 0.03 and direction 1, it swings
 			// between +0.03 and -0.03 from the start height.
-			gameObject.transform.localPosition = Vector3.Lerp( gameObject.transform.localPosition, new Vector3(startingPos.x, startingPos.y + (bounce * (float)randomDirection), startingPos.z), speed * Time.deltaTime );
+			gameObject.transform.localPosition = Vector3.Lerp( gameObject.transform.localPosition, new Vector3(startingPos.x, startingPos.y + (bounce * randomDirection), startingPos.z), speed * Time.deltaTime );
 		}
 		else
 		{
-			gameObject.transform.localPosition = Vector3.Lerp( gameObject.transform.localPosition, new Vector3(startingPos.x, startingPos.y - (bounce * (float)randomDirection), startingPos.z), speed * Time.deltaTime );
+			gameObject.transform.localPosition = Vector3.Lerp( gameObject.transform.localPosition, new Vector3(startingPos.x, startingPos.y - (bounce * randomDirection), startingPos.z), speed * Time.deltaTime );
 		}
 	}
 	

@@ -94,9 +94,9 @@ public sealed class Logger : MonoBehaviour {
 
 		log = new string[newLog.Count];
 
-		int New = 0;
+		int index = 0;
 		while(newLog.Count > 0) {
-			log[New++] = (string)newLog.Dequeue();
+			log[index++] = (string)newLog.Dequeue();
 		}
 
 		logText = string.Empty;

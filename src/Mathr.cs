@@ -49,8 +49,7 @@ public struct Mathr {
 	public static int SnapTo(Vector2 vector, int limit) {
 		// Index of the nearest of limit evenly spaced directions, counted anticlockwise from +x;
 		// adding limit keeps negative angles in range. With limit 4, (0,1) gives 1.
-		int idraw = (Mathf.RoundToInt(Mathf.Atan2(vector.y, vector.x) / (Tau / limit)) + limit) % limit;
-		return idraw;
+		return (Mathf.RoundToInt(Mathf.Atan2(vector.y, vector.x) / (Tau / limit)) + limit) % limit;
 	}
 
 	public static Vector3 SnapTo(Vector3 v3, float snapAngle) {
@@ -65,8 +64,7 @@ public struct Mathr {
 			return Vector3.down * v3.magnitude;
 		}
 		
-		float num = Mathf.Round (angleV3/snapAngle);
-		float snapTo = num * snapAngle - angleV3;
+		float snapTo = Mathf.Round (angleV3/snapAngle) * snapAngle - angleV3;
 		Vector3 axis = Vector3.Cross (Vector3.up, v3);
 		Quaternion q = Quaternion.AngleAxis (snapTo, axis);
 
@@ -77,7 +75,7 @@ public struct Mathr {
 		// Rises from 0 at point 0 to 1 at half the distance, and back to 0 at the distance.
 		float half = distance / 2f;
 		if (point < half) {
-			return (float)point / half;
+			return point / half;
 		} else {
 			return 1 - ((point - half) / half);
 		}
@@ -85,11 +83,9 @@ public struct Mathr {
 
 	// http://www.cboard.cprogramming.com/game-programming/88143-simple-ease-function.html
 	public static float CustomTweening(float start, float end, float duration, float time) {
-		float here = time / duration;
-		time = here;
+		time = time / duration;
 		
-		// here and time are equal, so this is here squared.
-		float timeSquared = here*time;
+		float timeSquared = time*time;
 		float timeCubed = timeSquared * time;
 		
 		return start + end * ( (-4.7f)*timeCubed*timeSquared + 2.3f*timeSquared*timeSquared + 8.4f*timeCubed - 10f*timeSquared + 4*time);

@@ -10,7 +10,7 @@ public class NRGDestroy : MonoBehaviour {
     }
 
     /// <summary>
-    /// Removes this object as soon as its node returns to Normal.
+    /// Removes this object as soon as its node returns to None.
     /// </summary>
     void Update() {
         if(mkcomp.state ==MKNode.State.None) {

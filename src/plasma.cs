@@ -245,16 +245,16 @@ public class Plasma : MonoBehaviour {
         mainLine[0] = transform.position;
         mainLine[mainLine.Length - 1] = transform.position + direction;
 
-        float pnVar1 = Mathr.perlinVec2(Time.time).x;
+        float perlinTwist = Mathr.perlinVec2(Time.time).x;
         for (int i = 1; i < mainLine.Length - 1; i++)
         {
             Vector3 positionOnLine = transform.position + direction * ((float)i / (float)(mainLine.Length - 1));
 
-            float pnVar2 = Time.time + i * 0.2f;
+            float perlinTime = Time.time + i * 0.2f;
 			
-			Vector3 perlinValue = new Vector3(Mathr.perlinVec2(pnVar2).x, Mathr.perlinVec2(pnVar2).y, 0);
+			Vector3 perlinValue = new Vector3(Mathr.perlinVec2(perlinTime).x, Mathr.perlinVec2(perlinTime).y, 0);
             // Twists each noise offset around the beam axis by an angle that grows along the line.
-            perlinValue = Quaternion.AngleAxis((i + 720) * pnVar1, direction) * perlinValue; 
+            perlinValue = Quaternion.AngleAxis((i + 720) * perlinTwist, direction) * perlinValue; 
 			mainLine[i] = positionOnLine + Mathr.RotateToDirection(Vector3.forward, lineDirection, perlinValue * Mathr.CustomTweening((float)i / (float)mainLine.Length) * mainLineSize);
 
 
