@@ -2319,7 +2319,7 @@ public class TutorialNarrative : MonoBehaviour
         }
     }
     //Test
-    private void playOptionaDialogue(string who, AudioClip track, float delay)
+    private void playOptionalDialogue(string who, AudioClip track, float delay)
     {
         AudioSource useDevice = null;
 
